@@ -1,0 +1,32 @@
+// Stand-in for XNA 3.1 (Microsoft.Xna.Framework): GameTime with real and game clocks.
+using System;
+
+namespace Microsoft.Xna.Framework
+{
+    public class GameTime
+    {
+        public GameTime()
+        {
+        }
+
+        public GameTime(TimeSpan totalRealTime, TimeSpan elapsedRealTime, TimeSpan totalGameTime, TimeSpan elapsedGameTime)
+            : this(totalRealTime, elapsedRealTime, totalGameTime, elapsedGameTime, false)
+        {
+        }
+
+        public GameTime(TimeSpan totalRealTime, TimeSpan elapsedRealTime, TimeSpan totalGameTime, TimeSpan elapsedGameTime, bool isRunningSlowly)
+        {
+            TotalRealTime = totalRealTime;
+            ElapsedRealTime = elapsedRealTime;
+            TotalGameTime = totalGameTime;
+            ElapsedGameTime = elapsedGameTime;
+            IsRunningSlowly = isRunningSlowly;
+        }
+
+        public TimeSpan TotalRealTime { get; internal set; }
+        public TimeSpan ElapsedRealTime { get; internal set; }
+        public TimeSpan TotalGameTime { get; internal set; }
+        public TimeSpan ElapsedGameTime { get; internal set; }
+        public bool IsRunningSlowly { get; internal set; }
+    }
+}

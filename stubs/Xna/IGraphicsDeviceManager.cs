@@ -1,0 +1,10 @@
+// Stand-in for XNA 3.1 (Microsoft.Xna.Framework): IGraphicsDeviceManager.
+namespace Microsoft.Xna.Framework
+{
+    public interface IGraphicsDeviceManager
+    {
+        bool BeginDraw();
+        void CreateDevice();
+        void EndDraw();
+    }
+}

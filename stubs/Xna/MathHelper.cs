@@ -1,0 +1,34 @@
+// Stand-in for XNA 3.1 (Microsoft.Xna.Framework): MathHelper.
+using System;
+
+namespace Microsoft.Xna.Framework
+{
+    public static class MathHelper
+    {
+        public const float Pi = (float)Math.PI;
+        public const float TwoPi = (float)(Math.PI * 2);
+        public const float PiOver2 = (float)(Math.PI / 2);
+        public const float PiOver4 = (float)(Math.PI / 4);
+
+        public static float ToRadians(float degrees)
+        {
+            return degrees * (Pi / 180f);
+        }
+
+        public static float Lerp(float value1, float value2, float amount)
+        {
+            return value1 + (value2 - value1) * amount;
+        }
+
+        public static float SmoothStep(float value1, float value2, float amount)
+        {
+            float t = Clamp(amount, 0f, 1f);
+            return Lerp(value1, value2, t * t * (3f - 2f * t));
+        }
+
+        public static float Clamp(float value, float min, float max)
+        {
+            return value > max ? max : (value < min ? min : value);
+        }
+    }
+}
