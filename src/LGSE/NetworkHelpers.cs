@@ -1,0 +1,16 @@
+// LGSE engine: network packet helpers.
+namespace LGSE
+{
+    public static class NetworkHelpers
+    {
+        /// <summary>
+        /// The Int32 that starts a packet. The game reads it back as its networkState, so each
+        /// value must match that enum.
+        /// </summary>
+        public enum PacketType
+        {
+            /// <summary>networkState.DoorOpen.</summary>
+            DoorMessage = 2,
+        }
+    }
+}
