@@ -11,9 +11,7 @@ using Microsoft.Xna.Framework.Media;
 
 using System.Xml.Serialization;
 
-using FENVOLOR;
-using FENVOLOR.Helpers;
-using FENVOLOR.Scripting;
+using LGSE.Helpers;
 #endregion
 
 namespace myChristmas

@@ -1,9 +1,8 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
-using FENVOLOR.Particles;
+using LGSE.Particles;
 using System;
-using FENVOLOR;
 
 namespace myChristmas
 {

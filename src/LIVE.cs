@@ -10,16 +10,11 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Net;
-using myChristmas.Loaders;
 using myChristmas.Screens;
 using LGSE;
 using LGSE.Screens;
 using LGSE.ScreenManager;
-using LGSE.Input;
-using myChristmas.Drawing;
 using LGSE.Helpers;
-using myChristmas.CommonData;
-using LGSE.Cameras;
 using System.Diagnostics;
 
 namespace myChristmas
@@ -278,7 +273,7 @@ namespace myChristmas
                 messageBox = new MessageBoxScreen(sessionEndMessage, false);
             }
 
-            ScreenManager.GameScreen[] screens =  Main.ScreenManager.GetScreens();
+            GameScreen[] screens =  Main.ScreenManager.GetScreens();
             for (int i=0;i<screens.Length;i++)
             {
                 if (screens[i] is DoorScreen)
@@ -397,7 +392,7 @@ namespace myChristmas
                 Trace.WriteLine("CreateSessionOperationCompleted: "+ex);
                 
                 
-                ScreenManager.GameScreen[] screens = Main.ScreenManager.GetScreens();
+                GameScreen[] screens = Main.ScreenManager.GetScreens();
                 for (int i = 0; i < screens.Length; i++)
                 {
                     if (screens[i] is DoorScreen)
@@ -628,7 +623,7 @@ namespace myChristmas
         InviteAcceptedEventArgs inviteArgs;
         void AcceptInvite(Game game, InviteAcceptedEventArgs e)
         {
-            ScreenManager.GameScreen[] screens = Main.ScreenManager.GetScreens();
+            GameScreen[] screens = Main.ScreenManager.GetScreens();
             for (int i = 0; i < screens.Length; i++)
             {
                 if (screens[i] is SingingScreen)
@@ -692,7 +687,7 @@ namespace myChristmas
                 networkSession.Update();
                 Trace.WriteLine("Join Invite Completed");
 
-                ScreenManager.GameScreen[] screens = Main.ScreenManager.GetScreens();
+                GameScreen[] screens = Main.ScreenManager.GetScreens();
                 for (int i = 0; i < screens.Length; i++)
                 {
                     if (screens[i] is SingingScreen)

@@ -1,12 +1,9 @@
 using System;
 using System.IO;
 using System.Threading;
-using LGSE.BSP;
 using LGSE.Component;
 using LGSE.Helpers;
 using LGSE.ScreenManager;
-using LGSE.Shapes;
-using LGSE.Term;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
@@ -19,28 +16,6 @@ using Microsoft.Xna.Framework.Net;
 using myChristmas.Screens;
 namespace myChristmas
 {
-    public enum Feature
-    {
-        None,
-        Tablet,
-        Fireplace,
-        Window1,
-        Door,
-        PictureFrame1,
-        PictureFrame2,
-        PictureFrame3,
-        PictureFrame4,
-        PictureFrame5,
-        PictureFrame6,
-        Lighter
-    }
-
-    public enum MusicState
-    {
-        MusicMenu,
-        Other
-    }
-
     public class Main : Microsoft.Xna.Framework.Game
     {
         public static GraphicsDeviceManager Graphics;

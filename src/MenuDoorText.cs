@@ -2,10 +2,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 
-using FENVOLOR.Helpers;
 
-using FENVOLOR.Network;
-using FENVOLOR;
 
 namespace myChristmas
 {

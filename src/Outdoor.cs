@@ -1,7 +1,6 @@
 namespace myChristmas
 {
     using LGSE;
-    using LGSE.Audio;
     using LGSE.Entities;
     using LGSE.Helpers;
     using Microsoft.Xna.Framework;

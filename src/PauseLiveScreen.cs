@@ -95,7 +95,7 @@ namespace myChristmas {
         private void menuEndSession_Selected(object sender, LGSE.PlayerIndexEventArgs e) {
             if (Main.Live.NetworkSession != null) {
                 // EndGame is called only while Playing; otherwise the entry does nothing. Once the
-                // session is Ended, GameplayScreen loads the lobby.
+                // session is back in the Lobby, GameplayScreen loads the lobby.
                 if (Main.Live.NetworkSession.SessionState == NetworkSessionState.Playing) {
                     Main.Live.NetworkSession.EndGame();
                     Main.isDoorOpen = false;

@@ -13,11 +13,9 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.Storage;
-using FENVOLOR.Rendering;
 
 
 
-using FENVOLOR;
 using myChristmas;
 using System.ComponentModel;
 using System.Globalization;

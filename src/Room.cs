@@ -5,14 +5,8 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using LGSE;
 using LGSE.Helpers;
-using LGSE.Input;
-using LGSE.InterfaceComponents;
-using LGSE.Structure;
-using LGSE.Gizmo;
 using LGSE.Particles;
 using LGSE.Entities;
-using Comaps;
-using LGSE.Audio;
 
 namespace myChristmas
 {

@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Net;
 using Microsoft.Xna.Framework.GamerServices;
 using LGSE.Helpers;
-using LGSE.Audio;
 
 namespace myChristmas
 {

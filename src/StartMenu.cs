@@ -95,6 +95,7 @@ namespace myChristmas {
                             Settings.MusicVolume = LoadedSet.MusicVolume;
                             Settings.SantasArrival = LoadedSet.SantasArrival;
                             Settings.Tree = LoadedSet.Tree;
+                            Settings.DoNotDisturb = LoadedSet.DoNotDisturb;
                             // The saved ClockSfx value maps to ClockTickTock. SaveSettings writes
                             // it back the same way.
                             Settings.ClockTickTock = LoadedSet.ClockSfx;

@@ -6,13 +6,11 @@ namespace myChristmas
     using System.IO;
     using System.Xml.Serialization;
     using LGSE;
-    using LGSE.Audio;
     using LGSE.Entities;
     using LGSE.Helpers;
     using LGSE.Particles;
     using LGSE.ScreenManager;
     using LGSE.Screens;
-    using LGSE.Weather;
     using Microsoft.Xna.Framework;
     using Microsoft.Xna.Framework.Audio;
     using Microsoft.Xna.Framework.Content;
@@ -198,7 +196,7 @@ namespace myChristmas
             Settings.Tree.LightTypes = LightTypes.Off;
             Settings.Tree.Tinsel = 0;
             Settings.Tree.TreeTop = 0;
-            menuSave.Text = "Save";
+            UpdateText();
         }
         /// <summary>
         /// Lights

@@ -59,9 +59,9 @@ namespace myChristmas.Screens {
                 }
             }
 
-            // Once the session has Ended, this loads the lobby, closes the door and resumes media
+            // Once the session is back in the Lobby, this loads the lobby, closes the door and resumes media
             // playback.
-            if ((Main.Live.NetworkSession != null) && (!IsExiting) && (Main.Live.NetworkSession.SessionState == NetworkSessionState.Ended)) {
+            if ((Main.Live.NetworkSession != null) && (!IsExiting) && (Main.Live.NetworkSession.SessionState == NetworkSessionState.Lobby)) {
                 System.Diagnostics.Trace.WriteLine("Load lobby");
                 LoadingScreen.Load(ScreenManager, true, null,
                     new LobbyScreen());

@@ -8,7 +8,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Net;
 
 using LGSE.ScreenManager;
-using LGSE.Input;
 #endregion
 
 namespace myChristmas.Screens
