@@ -155,7 +155,7 @@ namespace myChristmas
                     if (Main.Live.NetworkSession.SessionState == NetworkSessionState.Lobby)
                     {
                         // Back in the lobby, the house leaves the session and restores the room;
-                        // guests only drop the menu flag.
+                        // guests are in the lobby menu, so the room must not take their input.
                         if (Main.House)
                         {
                             Main.Live.LeaveSession();
@@ -174,7 +174,7 @@ namespace myChristmas
                         }
                         else
                         {
-                            Main.isMenuActive = false;
+                            Main.isMenuActive = true;
                         }
                     }
                 }
