@@ -45,8 +45,8 @@ namespace Microsoft.Xna.Framework.GamerServices
         }
 
         public PlayerIndex PlayerIndex { get; private set; }
-        public bool IsGuest { get { return false; } }
-        public bool IsSignedInToLive { get { return true; } }
+        public bool IsGuest { get; private set; }
+        public bool IsSignedInToLive { get; private set; } = true;
         public GamerPrivileges Privileges { get; private set; }
         public GamerPresence Presence { get; private set; }
         public AvatarDescription Avatar { get; private set; }
