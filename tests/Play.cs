@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Threading;
 using LGSE.ScreenManager;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
@@ -57,11 +58,22 @@ namespace myChristmas.Tests
         /// <summary>Through the loading screen and "Press Start" into the room.</summary>
         public Play Start()
         {
-            Until(() => Screen.Contains("Menu/Press_Start"));
+            Loaded(() => Screen.Contains("Menu/Press_Start"));
             Press(Buttons.Start);
-            Until(() => !Main.isShowingStartMenu);
+            Loaded(() => !Main.isShowingStartMenu);
             Seconds(2);
             return this;
+        }
+
+        /// <summary>Content and settings load on threads of their own, in real time: frames are paced while they do.</summary>
+        public void Loaded(Func<bool> done)
+        {
+            for (int i = 0; i < 3000 && !done(); i++)
+            {
+                Game.RunOneFrame();
+                Thread.Sleep(10);
+            }
+            Assert.True(done(), "timed out; the screen shows:\n" + Screen);
         }
     }
 }
