@@ -36,23 +36,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public float MinDepth { get; set; }
         public float MaxDepth { get; set; }
 
-        public float AspectRatio
-        {
-            get { return Height == 0 ? 0f : (float)Width / Height; }
-        }
-
-        public Rectangle TitleSafeArea
-        {
-            get { return new Rectangle(X + Width / 10, Y + Height / 10, Width * 4 / 5, Height * 4 / 5); }
-        }
-
-        public Vector3 Project(Vector3 source, Matrix projection, Matrix view, Matrix world)
-        {
-            Vector3 v = Transform(source, world * view * projection);
-            return new Vector3(X + (v.X + 1f) * 0.5f * Width, Y + (1f - v.Y) * 0.5f * Height,
-                MinDepth + v.Z * (MaxDepth - MinDepth));
-        }
-
         public Vector3 Unproject(Vector3 source, Matrix projection, Matrix view, Matrix world)
         {
             Vector3 v = new Vector3((source.X - X) / Width * 2f - 1f, 1f - (source.Y - Y) / Height * 2f,
