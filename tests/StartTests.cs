@@ -19,7 +19,7 @@ namespace myChristmas.Tests
             Play play = new Play();
             Directory.CreateDirectory(Path.GetDirectoryName(play.SettingsFile));
             using (FileStream file = File.Create(play.SettingsFile))
-                new XmlSerializer(typeof(GameSettings)).Serialize(file, new GameSettings { FireVolume = 0.5f, MusicVolume = 0.25f, ClockSfx = true });
+                new XmlSerializer(typeof(GameSettings)).Serialize(file, new GameSettings { FireVolume = 0.5f, MusicVolume = 0.25f, ClockSfx = true, DoNotDisturb = true });
             play.Game.RunOneFrame();
             play.Loaded(() => play.Screen.Contains("Menu/Loading"));
             play.Loaded(() => play.Screen.Contains("Menu/Press_Start"));
@@ -30,6 +30,7 @@ namespace myChristmas.Tests
             Assert.Equal(PlayerIndex.One, GameHelper.ControllingPlayer);
             Assert.NotNull(GameHelper.StorageDeviceManager.Device);
             Assert.Equal(0.5f, Settings.FireVolume);
+            Assert.True(Settings.DoNotDisturb);
             Assert.Equal(Feature.Fireplace, Main.mainScene.highlightedFeature);
             string look = ConsoleController.Look();
             Assert.Contains("Menu/Avatar_Fire", look);
