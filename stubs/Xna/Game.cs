@@ -19,11 +19,9 @@ namespace Microsoft.Xna.Framework
         readonly Stopwatch clock = new Stopwatch();
         GameTime time = new GameTime();
         TimeSpan totalGameTime;
-        TimeSpan lastRealTime;
         bool started;
         bool initialized;
         bool resetElapsed;
-        bool runningSlowly;
         volatile bool exiting;
 
         public Game()
@@ -61,12 +59,6 @@ namespace Microsoft.Xna.Framework
                     TimeSpan now = clock.Elapsed;
                     if (resetElapsed)
                         next = now;
-                    if (!IsFixedTimeStep)
-                    {
-                        Frame(now - lastRealTime);
-                        Thread.Sleep(1);
-                        continue;
-                    }
                     if (now < next)
                     {
                         Thread.Sleep(next - now);
@@ -79,8 +71,7 @@ namespace Microsoft.Xna.Framework
                         next += Step;
                         updates++;
                     }
-                    runningSlowly = now >= next;
-                    if (runningSlowly)
+                    if (now >= next)
                         next = now;
                     if (!exiting)
                         DrawFrame();
@@ -133,26 +124,18 @@ namespace Microsoft.Xna.Framework
 
         void Tick(TimeSpan elapsedGameTime)
         {
-            TimeSpan now = clock.Elapsed;
-            TimeSpan elapsedReal = resetElapsed ? TimeSpan.Zero : now - lastRealTime;
             resetElapsed = false;
-            lastRealTime = now;
             totalGameTime += elapsedGameTime;
-            time = new GameTime(now, elapsedReal, totalGameTime, elapsedGameTime, runningSlowly);
+            time = new GameTime(clock.Elapsed, TimeSpan.Zero, totalGameTime, elapsedGameTime);
             ConsoleController.BeginUpdate();
             Update(time);
         }
 
         void DrawFrame()
         {
-            IGraphicsDeviceManager manager = (IGraphicsDeviceManager)services.GetService(typeof(IGraphicsDeviceManager));
-            if (manager != null && !manager.BeginDraw())
-                return;
             ConsoleController.BeginFrame();
             Draw(time);
             ConsoleController.EndFrame();
-            if (manager != null)
-                manager.EndDraw();
         }
 
         internal void ComponentAdded(IGameComponent component)

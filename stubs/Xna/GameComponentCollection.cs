@@ -45,15 +45,6 @@ namespace Microsoft.Xna.Framework
             }
             game.ComponentRemoved(item);
         }
-
-        protected override void ClearItems()
-        {
-            IGameComponent[] items = Snapshot();
-            lock (SyncRoot)
-                base.ClearItems();
-            foreach (IGameComponent item in items)
-                game.ComponentRemoved(item);
-        }
     }
 
     public class GameServiceContainer : IServiceProvider

@@ -43,15 +43,6 @@ namespace Microsoft.Xna.Framework
                     MultiSampleType = PreferMultiSampling ? MultiSampleType.FourSamples : MultiSampleType.None });
         }
 
-        public bool BeginDraw()
-        {
-            return true;
-        }
-
-        public void EndDraw()
-        {
-        }
-
         public void Dispose()
         {
             if (GraphicsDevice != null)

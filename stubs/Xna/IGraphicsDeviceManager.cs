@@ -3,8 +3,6 @@ namespace Microsoft.Xna.Framework
 {
     public interface IGraphicsDeviceManager
     {
-        bool BeginDraw();
         void CreateDevice();
-        void EndDraw();
     }
 }

@@ -4,7 +4,6 @@ namespace Microsoft.Xna.Framework.Audio
     public enum SoundState
     {
         Playing,
-        Paused,
         Stopped
     }
 
@@ -45,8 +44,6 @@ namespace Microsoft.Xna.Framework.Audio
 
         public void Play()
         {
-            if (State == SoundState.Playing)
-                return;
             if (State == SoundState.Stopped)
                 ConsoleController.Played(effect.Name);
             State = SoundState.Playing;
@@ -55,18 +52,6 @@ namespace Microsoft.Xna.Framework.Audio
         public void Stop()
         {
             State = SoundState.Stopped;
-        }
-
-        public void Pause()
-        {
-            if (State == SoundState.Playing)
-                State = SoundState.Paused;
-        }
-
-        public void Resume()
-        {
-            if (State == SoundState.Paused)
-                State = SoundState.Playing;
         }
     }
 }

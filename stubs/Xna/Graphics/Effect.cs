@@ -79,7 +79,7 @@ namespace Microsoft.Xna.Framework.Graphics
         internal EffectTechnique(string name)
         {
             Name = name;
-            Passes = new EffectPassCollection(new EffectPass("P0"));
+            Passes = new EffectPassCollection(new EffectPass());
         }
 
         public string Name { get; private set; }
@@ -104,13 +104,6 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public sealed class EffectPass
     {
-        internal EffectPass(string name)
-        {
-            Name = name;
-        }
-
-        public string Name { get; private set; }
-
         public void Begin()
         {
         }

@@ -17,8 +17,7 @@ namespace Microsoft.Xna.Framework.Media
 
     public enum MediaSourceType
     {
-        LocalDevice,
-        WindowsMediaConnect
+        LocalDevice
     }
 
     public sealed class Artist

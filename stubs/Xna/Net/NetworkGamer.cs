@@ -41,10 +41,8 @@ namespace Microsoft.Xna.Framework.Net
     [Flags]
     public enum SendDataOptions
     {
-        None = 0,
         Reliable = 1,
-        InOrder = 2,
-        ReliableInOrder = 3
+        InOrder = 2
     }
 
     public class NetworkGamer : Gamer
@@ -160,7 +158,6 @@ namespace Microsoft.Xna.Framework.Net
 
         public string HostGamertag { get { return Session.Host.Profile.Gamertag; } }
         public int CurrentGamerCount { get { return Session.Gamers.Count; } }
-        public int OpenPublicGamerSlots { get { return Session.OpenPublicGamerSlots; } }
     }
 
     public sealed class AvailableNetworkSessionCollection : ReadOnlyCollection<AvailableNetworkSession>, IDisposable
