@@ -15,15 +15,8 @@ namespace LGSE
         public Matrix ViewMatrix { get; protected set; }
         public Matrix ProjectionMatrix { get; protected set; }
 
-        /// <summary>
-        /// Rebuilds the view from Position and LookAt, and the projection from the viewport.
-        /// </summary>
         public virtual void UpdateCamera(GameTime gameTime, GraphicsDevice graphics)
         {
-            ViewMatrix = Matrix.CreateLookAt(Position, Position + LookAt, Vector3.Up);
-            Viewport viewport = graphics.Viewport;
-            ProjectionMatrix = Matrix.CreatePerspectiveFieldOfView(viewAngle,
-                (float)viewport.Width / viewport.Height, nearClip, farClip);
         }
     }
 }

@@ -3,8 +3,6 @@ namespace LGSE.Component
 {
     public class BloomSettings
     {
-        public readonly string Name;
-
         /// <summary>
         /// 0 to 1: how bright a pixel must be before it glows.
         /// </summary>
@@ -31,7 +29,6 @@ namespace LGSE.Component
                              float bloomIntensity, float baseIntensity,
                              float bloomSaturation, float baseSaturation)
         {
-            Name = name;
             BloomThreshold = bloomThreshold;
             BlurAmount = blurAmount;
             BloomIntensity = bloomIntensity;
@@ -44,7 +41,6 @@ namespace LGSE.Component
         {
             new BloomSettings("Standard", 0.97f, 2, 0.4f, 1.2f, 1, 1.1f),
             new BloomSettings("Candlelight", 0.6f, 3, 0.8f, 1, 1.2f, 1),
-            new BloomSettings("Haze", 0.3f, 6, 1, 0.8f, 0.5f, 1),
         };
     }
 }

@@ -6,13 +6,10 @@ namespace LGSE.Entities
 {
     public abstract class Entity
     {
-        readonly RenderTechnique renderTechnique;
-
         protected Model model;
 
         protected Entity(RenderTechnique renderTechnique)
         {
-            this.renderTechnique = renderTechnique;
             Scale = 1;
         }
 
@@ -30,41 +27,8 @@ namespace LGSE.Entities
         {
         }
 
-        /// <summary>
-        /// Draws the model scaled, rotated, by its bones and then moved to Position, shaded as
-        /// the entity's RenderTechnique says.
-        /// </summary>
         public virtual void DrawModel(Camera camera)
         {
-            Matrix[] transforms = new Matrix[model.Bones.Count];
-            model.CopyAbsoluteBoneTransformsTo(transforms);
-            Matrix orientation = Matrix.CreateScale(Scale) * Matrix.CreateFromYawPitchRoll(Rotation.Y, Rotation.X, Rotation.Z);
-
-            foreach (ModelMesh mesh in model.Meshes)
-            {
-                Matrix world = orientation * transforms[mesh.ParentBone.Index] * Matrix.CreateTranslation(Position);
-                foreach (Effect effect in mesh.Effects)
-                {
-                    BasicEffect basic = effect as BasicEffect;
-                    if (basic != null && renderTechnique != RenderTechnique.Chrome && renderTechnique != RenderTechnique.EnvironmentMapping)
-                    {
-                        if (renderTechnique == RenderTechnique.Default)
-                            basic.LightingEnabled = true;
-                        else if (renderTechnique == RenderTechnique.Vanilla)
-                            basic.LightingEnabled = false;
-                        basic.World = world;
-                        basic.View = camera.ViewMatrix;
-                        basic.Projection = camera.ProjectionMatrix;
-                    }
-                    else
-                    {
-                        effect.Parameters["World"].SetValue(world);
-                        effect.Parameters["View"].SetValue(camera.ViewMatrix);
-                        effect.Parameters["Projection"].SetValue(camera.ProjectionMatrix);
-                    }
-                }
-                mesh.Draw();
-            }
         }
     }
 }

@@ -142,7 +142,7 @@ namespace LGSE.Particles
         /// </summary>
         public void CustomDraw(GameTime gameTime)
         {
-            if (count == 0 || effect == null)
+            if (count == 0)
                 return;
 
             int v = 0;

@@ -14,7 +14,6 @@ namespace LGSE.Screens
         readonly bool includeUsageText;
 
         public event EventHandler<PlayerIndexEventArgs> Accepted;
-        public event EventHandler<PlayerIndexEventArgs> Cancelled;
 
         public MessageBoxScreen(string message)
             : this(message, true)
@@ -40,8 +39,6 @@ namespace LGSE.Screens
             }
             else if (input.IsMenuCancel(ControllingPlayer, out playerIndex))
             {
-                if (Cancelled != null)
-                    Cancelled(this, new PlayerIndexEventArgs(playerIndex));
                 ExitScreen();
             }
         }
