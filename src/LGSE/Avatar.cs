@@ -1,9 +1,11 @@
-// LGSE engine: avatar helpers.
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
 
 namespace LGSE
 {
+    /// <summary>
+    /// Avatar helpers.
+    /// </summary>
     public static class Avatar
     {
         /// <summary>

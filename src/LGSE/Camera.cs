@@ -1,9 +1,11 @@
-// LGSE engine: a perspective camera placed at Position and looking along LookAt.
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace LGSE
 {
+    /// <summary>
+    /// A perspective camera placed at Position and looking along LookAt.
+    /// </summary>
     public class Camera
     {
         protected float viewAngle = MathHelper.PiOver4;

@@ -1,8 +1,10 @@
-// LGSE engine: a message overlay that a game may register as a service.
 using Microsoft.Xna.Framework;
 
 namespace LGSE
 {
+    /// <summary>
+    /// A message overlay that a game may register as a service.
+    /// </summary>
     public interface IMessageDisplay
     {
         void Update(GameTime gameTime);

@@ -1,9 +1,11 @@
-// LGSE engine: the game pads' state this frame and last frame, and new presses read from them.
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 
 namespace LGSE
 {
+    /// <summary>
+    /// The game pads' state this frame and last frame, and new presses read from them.
+    /// </summary>
     public class InputState
     {
         const int MaxInputs = 4;

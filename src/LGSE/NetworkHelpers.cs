@@ -1,6 +1,8 @@
-// LGSE engine: network packet helpers.
 namespace LGSE
 {
+    /// <summary>
+    /// Network packet helpers.
+    /// </summary>
     public static class NetworkHelpers
     {
         /// <summary>

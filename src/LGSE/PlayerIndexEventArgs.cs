@@ -1,9 +1,11 @@
-// LGSE engine: event data naming the player who raised the event.
 using System;
 using Microsoft.Xna.Framework;
 
 namespace LGSE
 {
+    /// <summary>
+    /// Event data naming the player who raised the event.
+    /// </summary>
     public class PlayerIndexEventArgs : EventArgs
     {
         public PlayerIndexEventArgs(PlayerIndex playerIndex)

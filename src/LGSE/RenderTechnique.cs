@@ -1,6 +1,8 @@
-// LGSE engine: how an Entity's model is shaded.
 namespace LGSE
 {
+    /// <summary>
+    /// How an Entity's model is shaded.
+    /// </summary>
     public enum RenderTechnique
     {
         Default,

@@ -1,4 +1,3 @@
-// LGSE engine: asks the player for a storage device through the Guide and keeps the one chosen.
 using System;
 using LGSE.Helpers;
 using Microsoft.Xna.Framework;
@@ -7,6 +6,9 @@ using Microsoft.Xna.Framework.Storage;
 
 namespace LGSE
 {
+    /// <summary>
+    /// Asks the player for a storage device through the Guide and keeps the one chosen.
+    /// </summary>
     public class StorageDeviceManager : GameComponent
     {
         bool promptPending;

@@ -1,9 +1,11 @@
-// LGSE engine: small geometry helpers.
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace LGSE
 {
+    /// <summary>
+    /// Small geometry helpers.
+    /// </summary>
     public static class Utils
     {
         /// <summary>

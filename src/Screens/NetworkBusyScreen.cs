@@ -1,4 +1,3 @@
-// Shows that a network operation is running and reports when it has finished.
 using System;
 using LGSE.ScreenManager;
 using Microsoft.Xna.Framework;
@@ -6,6 +5,9 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace myChristmas.Screens
 {
+    /// <summary>
+    /// Shows that a network operation is running and reports when it has finished.
+    /// </summary>
     class NetworkBusyScreen : GameScreen
     {
         readonly IAsyncResult asyncResult;

@@ -1,8 +1,10 @@
-// Event data for a finished network operation.
 using System;
 
 namespace myChristmas.Screens
 {
+    /// <summary>
+    /// Event data for a finished network operation.
+    /// </summary>
     public class OperationCompletedEventArgs : EventArgs
     {
         public OperationCompletedEventArgs(IAsyncResult asyncResult)

@@ -1,4 +1,3 @@
-// Waits until the local profiles are signed in before a network session is made or found.
 using System;
 using LGSE.ScreenManager;
 using Microsoft.Xna.Framework;
@@ -7,6 +6,9 @@ using Microsoft.Xna.Framework.Net;
 
 namespace myChristmas.Screens
 {
+    /// <summary>
+    /// Waits until the local profiles are signed in before a network session is made or found.
+    /// </summary>
     class ProfileSignInScreen : GameScreen
     {
         readonly NetworkSessionType sessionType;

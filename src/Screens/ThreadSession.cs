@@ -1,9 +1,11 @@
-// A pending network operation that LIVE polls each frame.
 using System;
 using Microsoft.Xna.Framework;
 
 namespace myChristmas.Screens
 {
+    /// <summary>
+    /// A pending network operation that LIVE polls each frame.
+    /// </summary>
     class ThreadSession
     {
         readonly IAsyncResult asyncResult;

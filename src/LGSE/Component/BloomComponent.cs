@@ -1,4 +1,3 @@
-// LGSE engine: the bloom post-process, a glow around the bright parts of the scene drawn so far.
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -6,6 +5,7 @@ using Microsoft.Xna.Framework.Graphics;
 namespace LGSE.Component
 {
     /// <summary>
+    /// The bloom post-process, a glow around the bright parts of the scene drawn so far.
     /// The game calls Draw itself at the point in its frame where the glow belongs.
     /// </summary>
     public class BloomComponent : DrawableGameComponent

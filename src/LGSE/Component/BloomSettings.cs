@@ -1,6 +1,8 @@
-// LGSE engine: the strengths of a BloomComponent's glow.
 namespace LGSE.Component
 {
+    /// <summary>
+    /// The strengths of a BloomComponent's glow.
+    /// </summary>
     public class BloomSettings
     {
         /// <summary>

@@ -1,9 +1,11 @@
-// LGSE engine: a placed, scaled and rotated model in the scene.
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace LGSE.Entities
 {
+    /// <summary>
+    /// A placed, scaled and rotated model in the scene.
+    /// </summary>
     public abstract class Entity
     {
         protected Model model;

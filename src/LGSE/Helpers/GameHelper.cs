@@ -1,4 +1,3 @@
-// LGSE engine: game-wide state and helpers (controlling player, random numbers, storage, purchase).
 using System;
 using System.Diagnostics;
 using Microsoft.Xna.Framework;
@@ -8,6 +7,9 @@ using Microsoft.Xna.Framework.Input;
 
 namespace LGSE.Helpers
 {
+    /// <summary>
+    /// Game-wide state and helpers (controlling player, random numbers, storage, purchase).
+    /// </summary>
     public static class GameHelper
     {
         public static readonly Random Random = new Random();

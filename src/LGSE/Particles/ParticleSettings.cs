@@ -1,10 +1,12 @@
-// LGSE engine: what a ParticleSystem's particles look like and how they move.
 using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
 namespace LGSE.Particles
 {
+    /// <summary>
+    /// What a ParticleSystem's particles look like and how they move.
+    /// </summary>
     public class ParticleSettings
     {
         public string TextureName;

@@ -1,4 +1,3 @@
-// LGSE engine: particles that are born, move under gravity, grow, fade and die, drawn as camera-facing quads.
 using System;
 using LGSE.Helpers;
 using Microsoft.Xna.Framework;
@@ -9,6 +8,7 @@ using myChristmas;
 namespace LGSE.Particles
 {
     /// <summary>
+    /// Particles that are born, move under gravity, grow, fade and die, drawn as camera-facing quads.
     /// Updated as a game component; its owner draws it with CustomDraw after SetCamera.
     /// </summary>
     public abstract class ParticleSystem : DrawableGameComponent

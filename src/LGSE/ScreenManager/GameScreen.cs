@@ -1,4 +1,3 @@
-// LGSE engine: a screen on the ScreenManager's stack, with its transition on and off.
 using System;
 using Microsoft.Xna.Framework;
 
@@ -12,6 +11,9 @@ namespace LGSE.ScreenManager
         Hidden,
     }
 
+    /// <summary>
+    /// A screen on the ScreenManager's stack, with its transition on and off.
+    /// </summary>
     public abstract class GameScreen
     {
         bool otherScreenHasFocus;

@@ -1,9 +1,11 @@
-// LGSE engine: one entry of a MenuScreen.
 using System;
 using Microsoft.Xna.Framework;
 
 namespace LGSE.ScreenManager
 {
+    /// <summary>
+    /// One entry of a MenuScreen.
+    /// </summary>
     public class MenuEntry
     {
         public MenuEntry(string text)

@@ -1,4 +1,3 @@
-// LGSE engine: the screen stack, which updates, draws and feeds input to the game's screens.
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
@@ -6,6 +5,9 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace LGSE.ScreenManager
 {
+    /// <summary>
+    /// The screen stack, which updates, draws and feeds input to the game's screens.
+    /// </summary>
     public class ScreenManager : DrawableGameComponent
     {
         readonly List<GameScreen> screens = new List<GameScreen>();

@@ -1,4 +1,3 @@
-// LGSE engine: a screen with a title and a list of entries picked with the pad.
 using System;
 using System.Collections.Generic;
 using LGSE.ScreenManager;
@@ -9,6 +8,9 @@ using Microsoft.Xna.Framework.Input;
 
 namespace LGSE.Screens
 {
+    /// <summary>
+    /// A screen with a title and a list of entries picked with the pad.
+    /// </summary>
     public abstract class MenuScreen : GameScreen
     {
         readonly string title;

@@ -1,4 +1,3 @@
-// LGSE engine: a message the player accepts (A) or cancels (B).
 using System;
 using LGSE.ScreenManager;
 using Microsoft.Xna.Framework;
@@ -6,6 +5,9 @@ using Microsoft.Xna.Framework.Graphics;
 
 namespace LGSE.Screens
 {
+    /// <summary>
+    /// A message the player accepts (A) or cancels (B).
+    /// </summary>
     public class MessageBoxScreen : GameScreen
     {
         const string usageText = "A button = OK, B button = cancel";
