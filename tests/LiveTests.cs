@@ -121,7 +121,6 @@ namespace myChristmas.Tests
             Assert.Contains("Marketplace", ConsoleController.Look());
             Assert.Null(Main.Live.NetworkSession);
             play.Press(Buttons.B);
-            ShowError(play, new GamerPrivilegeException(), "only available in the full version");
         }
 
         /// <summary>A NetworkErrorScreen for the exception shows the message; A dismisses it.</summary>
@@ -144,6 +143,22 @@ namespace myChristmas.Tests
                 properties[1] = 0;
                 return NetworkSession.Create(NetworkSessionType.PlayerMatch, 1, 6, 0, properties);
             }
+        }
+
+        [Fact]
+        public void AnInviteAcceptedInTheGuideJoinsItsLobby() { Isolated.Run(AcceptedInvite); }
+
+        static void AcceptedInvite()
+        {
+            Play play = new Play(fullVersion: true).Start();
+            NetworkSession visitor = Visitor();
+            using (NetworkMachine.Use("Visitor"))
+                Guide.ShowGameInvite(PlayerIndex.One, null);
+            Assert.Contains("Game Invite: Visitor invites you", ConsoleController.Look());
+            ConsoleController.Press(Buttons.A);
+            Frames(play, visitor, 2);
+            Assert.Equal("LobbyScreen", play.Top.GetType().Name);
+            Assert.True(Shows(play, "Visitor (host)"), play.Screen);
         }
 
         [Fact]

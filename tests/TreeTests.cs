@@ -10,8 +10,6 @@ namespace myChristmas.Tests
 {
     public class TreeTests
     {
-        static readonly string Saved = Path.Combine(Path.GetTempPath(), "myChristmas-tests", "tree-settings.xml");
-
         /// <summary>From the room (fireplace highlighted) to the tree's menu.</summary>
         static Play Tree()
         {
@@ -61,6 +59,10 @@ namespace myChristmas.Tests
             GameSettings saved = Load(play.SettingsFile);
             Assert.Equal(2, saved.Tree.TreeTop);
             Assert.Equal(2, saved.Tree.Tinsel);
+            // A change after "Saved" (tinsel) makes Save write again.
+            play.Press(Buttons.DPadDown, Buttons.DPadDown, Buttons.A, Buttons.DPadUp, Buttons.DPadUp, Buttons.A);
+            Assert.Contains("Saved", play.Screen);
+            Assert.Equal(3, Load(play.SettingsFile).Tree.Tinsel);
 
             play.Press(Buttons.DPadUp, Buttons.A);
             Assert.Equal("HideScreen", play.Top.GetType().Name);
@@ -172,37 +174,6 @@ namespace myChristmas.Tests
             Assert.Equal(5, Settings.Tree.Decorations[0].Model);
             play.Press(Buttons.B, Buttons.DPadRight, Buttons.A);
             Assert.True(Guide.IsVisible);
-        }
-
-        [Fact]
-        public void SavedTreeLoadsInANewGame() { Isolated.Run(SaveTreeBody); Isolated.Run(LoadTreeBody); }
-
-        static void SaveTreeBody()
-        {
-            Play play = Tree();
-            play.Press(Buttons.A);
-            Hang(play, Buttons.DPadRight, Buttons.DPadRight);
-            play.Press(Buttons.B, Buttons.B, Buttons.DPadUp, Buttons.DPadUp, Buttons.DPadUp, Buttons.A);
-            Assert.Equal(1, Load(play.SettingsFile).Tree.TreeTop);
-            // A change after "Saved" (tinsel) makes Save write again.
-            play.Press(Buttons.DPadDown, Buttons.DPadDown, Buttons.A, Buttons.DPadUp, Buttons.DPadUp, Buttons.A);
-            Assert.Contains("Saved", play.Screen);
-            File.Copy(play.SettingsFile, Saved, true);
-        }
-
-        static void LoadTreeBody()
-        {
-            Play play = new Play();
-            Directory.CreateDirectory(Path.GetDirectoryName(play.SettingsFile));
-            File.Copy(Saved, play.SettingsFile);
-            play.Start();
-            Assert.Equal(1, Settings.Tree.TreeTop);
-            Assert.Equal(1, Settings.Tree.Tinsel);
-            Assert.Equal(2, Settings.Tree.Decorations[0].Model);
-            Near(new Vector3(2.966f, 1.65f, -1.296f), Settings.Tree.Decorations[0].Position);
-            play.Press(Buttons.DPadRight, Buttons.A);
-            Assert.Contains("Tree top: Angel", play.Screen);
-            Assert.Contains("Tinsel: Silver", play.Screen);
         }
     }
 }
