@@ -35,7 +35,7 @@ namespace myChristmas
 
         /// <summary>
         /// Pending async operations. Update polls each one every frame, and its completion handler
-        /// runs from that poll on the game thread.
+        /// runs from that poll on the game thread; a completed one is then dropped.
         /// </summary>
         List<ThreadSession> threads;
 
@@ -143,6 +143,7 @@ namespace myChristmas
                 {
                     threads[i].Update(game);
                 }
+                threads.RemoveAll(thread => thread.Raised);
             }
         }
 
@@ -167,9 +168,9 @@ namespace myChristmas
             bool houseExists = false;
             foreach (NetworkGamer gamer in networkSession.AllGamers)
             {
-                // Assumes every gamer's Tag is a LivePlayer. GamerJoined sets one for each gamer
-                // that joins.
-                if ((gamer.Tag as LivePlayer).isHouse)
+                // A gamer whose Tag is not yet a LivePlayer (GamerJoined has not run for it, as
+                // before the session's first Update) is not a house.
+                if (gamer.Tag is LivePlayer && (gamer.Tag as LivePlayer).isHouse)
                 {
                     houseExists = true;
                     break;
@@ -240,7 +241,7 @@ namespace myChristmas
 
         /// <summary>
         /// Safe to call repeatedly. It does nothing once the session is gone, and it leaves
-        /// sessionEndMessage in place.
+        /// sessionEndMessage in place for LeaveSession, which shows it once.
         /// </summary>
         public void KillSession()
         {
@@ -271,6 +272,7 @@ namespace myChristmas
             if (!string.IsNullOrEmpty(sessionEndMessage))
             {
                 messageBox = new MessageBoxScreen(sessionEndMessage, false);
+                sessionEndMessage = null;
             }
 
             GameScreen[] screens =  Main.ScreenManager.GetScreens();
@@ -537,6 +539,7 @@ namespace myChristmas
         {
             try
             {
+                if (AvailableSessions != null) { AvailableSessions.Dispose(); }
                 AvailableSessions = NetworkSession.EndFind(e.AsyncResult);
 
                 if (AvailableSessions.Count == 0)
@@ -545,9 +548,15 @@ namespace myChristmas
                     {
                         DebugNetworkMessage = "No session found, attempting to create a session";
                         AvailableSessions.Dispose();
-                        // The create handle is dropped here, so CreateSessionComplete is never
-                        // called from this path.
-                        CreateSession(GameHelper.ControllingPlayer.Value, false);                   
+                        // The create is queued like the other operations, and CreateSessionComplete
+                        // finishes it.
+                        IAsyncResult result = CreateSession(GameHelper.ControllingPlayer.Value, false);
+                        if (result != null)
+                        {
+                            ThreadSession thread = new ThreadSession(result);
+                            thread.OperationCompleted += CreateSessionComplete;
+                            threads.Add(thread);
+                        }
                     }
                     else
                     {

@@ -123,8 +123,9 @@ namespace myChristmas
         {
             try
             {
-                // The found collection is kept on Main.Live; it is disposed here only before a
-                // fallback create.
+                // The found collection is kept on Main.Live; it is disposed before a fallback
+                // create, and the previous search's when this one replaces it.
+                if (Main.Live.AvailableSessions != null) { Main.Live.AvailableSessions.Dispose(); }
                 Main.Live.AvailableSessions = NetworkSession.EndFind(e.AsyncResult);
 
                 // A non-house player with no sessions found hosts one instead; a house player only
@@ -198,9 +199,8 @@ namespace myChristmas
             }
             catch (Exception exception)
             {
-                // Any failure in finishing the search is only logged; no screen is shown and the
-                // user stays on this menu.
-                Console.WriteLine("Error: " + exception);
+                // A failure in finishing the search shows an error screen over this menu.
+                ScreenManager.AddScreen(new NetworkErrorScreen(exception), ControllingPlayer);
             }
         }
 

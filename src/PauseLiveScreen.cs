@@ -41,8 +41,8 @@ namespace myChristmas {
                     MenuEntries.Add(menuLeaveSession);
                 }
 
-                // The label starts as "off" and changes only when selected.
-                menuShowGamerTags = new LGSE.ScreenManager.MenuEntry("Show GamerTags is off");
+                // The label starts from the shared flag and changes when selected.
+                menuShowGamerTags = new LGSE.ScreenManager.MenuEntry(Main.ShowGamerTags ? "Show GamerTags is on" : "Show GamerTags is off");
                 menuShowGamerTags.Selected += new EventHandler<LGSE.PlayerIndexEventArgs>(menuShowGamerTags_Selected);
                 MenuEntries.Add(menuShowGamerTags);
 

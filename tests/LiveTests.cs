@@ -193,6 +193,13 @@ namespace myChristmas.Tests
             Assert.Single(visitor.AllGamers);
             Assert.Null(Main.Live.NetworkSession);
             Assert.DoesNotContain(Main.ScreenManager.GetScreens(), s => s.GetType().Name == "SingingScreen");
+
+            // A visitor's search that finds no session hosts one.
+            visitor.Dispose();
+            Main.House = false;
+            Main.Live.FindSessions(PlayerIndex.One, false);
+            play.Seconds(0.1);
+            Assert.True(Main.Live.NetworkSession.IsHost);
         }
 
         [Fact]

@@ -174,8 +174,7 @@ namespace myChristmas.Screens
             {
                 // If we are ready and the host, check if somebody is playing the house...
                 bool found = false;
-                // No break here, so with two house players the host gets two confirmation boxes,
-                // each able to start the game.
+                // The first house player found is enough: the host gets one confirmation box.
                 foreach (NetworkGamer g in Main.Live.NetworkSession.AllGamers)
                 {
                     LivePlayer player = g.Tag as LivePlayer;
@@ -188,6 +187,7 @@ namespace myChristmas.Screens
                         confirmStartMessageBox.Accepted += ConfirmStartGameMessageBoxAccepted;
                         ScreenManager.AddScreen(confirmStartMessageBox, gamer.SignedInGamer.PlayerIndex);
                         found = true;
+                        break;
                     }
                 }
 
@@ -208,7 +208,7 @@ namespace myChristmas.Screens
 		void ConfirmStartGameMessageBoxAccepted(object sender, PlayerIndexEventArgs e)
 		{
 			// Guards against a second StartGame when the session has already left the lobby, such
-			// as after an auto-start or a second accepted box.
+			// as after an auto-start.
 			if (Main.Live.NetworkSession.SessionState == NetworkSessionState.Lobby)
             {
 			    Main.Live.NetworkSession.StartGame();

@@ -19,6 +19,11 @@ namespace myChristmas.Screens
         public event EventHandler<OperationCompletedEventArgs> OperationCompleted;
 
         /// <summary>
+        /// True once OperationCompleted has been raised.
+        /// </summary>
+        public bool Raised { get { return raised; } }
+
+        /// <summary>
         /// Raises OperationCompleted once, on the game thread, from the first call after the
         /// operation has completed.
         /// </summary>
