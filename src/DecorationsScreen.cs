@@ -169,11 +169,11 @@ namespace myChristmas
             }
             else
             {
-                if (Main.InputState.IsNewButtonPress(Buttons.A, GameHelper.ControllingPlayer.Value))
+                if (Main.InputState.IsNewButtonPress(Buttons.A, GameHelper.ControllingPlayer.Value) && isSelected)
                 {
-                    // Placement writes into the slot last picked by the centre ray in
-                    // DrawAlphaMesh; pressing A again over the same spot replaces the ornament
-                    // there.
+                    // Placement writes into the slot that the centre ray picks in DrawAlphaMesh,
+                    // and only while it is over a spot; pressing A again over the same spot
+                    // replaces the ornament there.
                     Settings.Tree.Decorations[iSelectedId].Model = selectedDecor;
                     Settings.Tree.Decorations[iSelectedId].Position = posSelectedDecor;
                     Settings.Tree.Decorations[iSelectedId].RotationY = rotationY;

@@ -203,6 +203,13 @@ namespace myChristmas
             Camera = new SceneCamera();
             loadingScreen = new Loading(this);
 
+            // Components are added here, on the game thread: the component collection is not safe
+            // to change from the loading thread while Update and Draw walk it.
+            GameHelper.StorageDeviceManager = new LGSE.StorageDeviceManager(this);
+            Components.Add(GameHelper.StorageDeviceManager);
+            dust = new Dust(this, Content);
+            dust.Initialize();
+            Components.Add(dust);
 
             // Content is loaded on a background thread so the loading screen keeps drawing. Update
             // and Draw treat isGameLoading as the signal that every field assigned in LoadThreaded
@@ -224,9 +231,6 @@ namespace myChristmas
         void LoadThreaded()
         {
             MyGlobals.GlobalLight = 1.0f;
-            GameHelper.StorageDeviceManager = new LGSE.StorageDeviceManager(this);
-
-            Components.Add(GameHelper.StorageDeviceManager);
 
             startMenu = new StartMenu(this);
             if (!Guide.IsTrialMode)
@@ -258,9 +262,6 @@ namespace myChristmas
             sfxFireInstance = sfxFire.CreateInstance();
             sfxFireInstance.IsLooped = true;
             sfxFireInstance.Volume = 0.0f;
-            dust = new Dust(this, Content);
-            dust.Initialize();
-            Components.Add(dust);
 
             santa = Content.Load<Texture2D>("Room/santa");
             pictureFrames = Content.Load<Model>("SidePictures");
@@ -307,10 +308,6 @@ namespace myChristmas
             {
                 balls[i] = Content.Load<Model>(@"Room/Tree/Decorations/Balls_" + (i+1));
             }
-            // Cleared only after every asset and avatar is in place. Update and Draw dereference
-            // mainScene, carols, albumCover, dust and the avatars as soon as this flag turns
-            // false.
-            isGameLoading = false;
             // A session that already exists here came from an invite accepted during loading. In
             // that case the camera goes to the door and the lobby screens are pushed, instead of
             // showing the start menu.
@@ -344,6 +341,11 @@ namespace myChristmas
                 mainScene.SetSelectedFeature();
                 mainScene.SetTargetForCameraMovement(Feature.Fireplace);
             }
+            // Cleared only after every asset and avatar is in place, and after the start menu
+            // flag is set. Update and Draw dereference mainScene, carols, albumCover, dust and the
+            // avatars as soon as this flag turns false, and Input reads the controlling player
+            // once the start menu is not showing.
+            isGameLoading = false;
         }
         #endregion
         #region input

@@ -169,8 +169,9 @@ namespace myChristmas
 
         public void UpdateTime()
         {
-            // When month is 0, nothing is loaded from settings and the constructor defaults stay.
-            if (month != 0)
+            // When the saved month is 0, nothing is loaded from settings and the constructor
+            // defaults stay.
+            if (Settings.SantasArrival.Month != 0)
             {
                 month = (Month)Settings.SantasArrival.Month;
                 Day = Settings.SantasArrival.Day;
@@ -191,6 +192,8 @@ namespace myChristmas
 
         void SaveSettings()
         {
+            Microsoft.Xna.Framework.Storage.StorageContainer data = null;
+            System.IO.Stream settings = null;
             try
             {
                 // Saving is refused below about 1 MB of free space. The message box is only shown
@@ -202,10 +205,10 @@ namespace myChristmas
                     return;
                 }
 
-                Microsoft.Xna.Framework.Storage.StorageContainer data = LGSE.Helpers.GameHelper.StorageDeviceManager.Device.OpenContainer("myChristmas");
+                data = LGSE.Helpers.GameHelper.StorageDeviceManager.Device.OpenContainer("myChristmas");
 
                 //Open stream to document
-                System.IO.Stream settings = System.IO.File.Create(System.IO.Path.Combine(data.Path, "Settings.xml"));
+                settings = System.IO.File.Create(System.IO.Path.Combine(data.Path, "Settings.xml"));
                 GameSettings populate = new GameSettings();
 
                 populate.ClockChimes = Settings.ClockChimes;
@@ -218,8 +221,8 @@ namespace myChristmas
 
                 //Send settings
                 System.Xml.Serialization.XmlSerializer xs = new System.Xml.Serialization.XmlSerializer(typeof(GameSettings));
-                // The stream and the container are only closed on success. On an exception they
-                // stay open.
+                // The stream and the container are closed on success, and by the catch below on
+                // an exception.
                 xs.Serialize(settings, populate);
 
                 //Save done, close stream
@@ -229,6 +232,10 @@ namespace myChristmas
             }
             catch (System.Exception e)
             {
+                if (settings != null)
+                    settings.Close();
+                if (data != null)
+                    data.Dispose();
                 menuSave.Text = "Unable to save";
                 System.Diagnostics.Trace.WriteLine("Error saving: " + e);
             }

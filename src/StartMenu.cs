@@ -115,8 +115,11 @@ namespace myChristmas {
                     }
                     catch (Exception e)
                     {
-                        // If the file is bad, the loaded values are skipped, and the code
-                        // continues below to close the start menu.
+                        // If the file is bad, the loaded values are skipped, both sounds start as
+                        // with no saved file, and the code continues below to close the start menu.
+                        Main.sfxFireInstance.Volume = Settings.FireVolume;
+                        Main.sfxFireInstance.Play();
+                        Main.sfxTickingInstance.Play();
                         onceOnly = true;
                         System.Diagnostics.Trace.WriteLine("Error loading file: " + FilePath + ". Error: " + e);
                     }
@@ -142,6 +145,11 @@ namespace myChristmas {
                 Main.isShowingStartMenu = false;
                 onceOnly = true;
                 System.Diagnostics.Trace.WriteLine("Error Loading GameSettings: " + e);
+            }
+            finally
+            {
+                if (data != null)
+                    data.Dispose();
             }
         }
 

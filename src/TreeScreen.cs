@@ -276,6 +276,8 @@ namespace myChristmas
         /// </summary>
         void SaveSettings()
         {
+            StorageContainer container = null;
+            Stream stream = null;
             try
             {
                 // Requires 1,000,000 bytes free before writing. The message box is shown only when
@@ -291,11 +293,11 @@ namespace myChristmas
                     return;
                 }
 
-                StorageContainer container = GameHelper.StorageDeviceManager.Device.OpenContainer("myChristmas");
+                container = GameHelper.StorageDeviceManager.Device.OpenContainer("myChristmas");
 
                 // File.Create overwrites any earlier Settings.xml in the container, so each save
                 // replaces the whole file.
-                Stream stream = File.Create(Path.Combine(container.Path, "Settings.xml"));
+                stream = File.Create(Path.Combine(container.Path, "Settings.xml"));
 
                 // Fields are copied into a separate GameSettings object so only these values are
                 // serialized; Tree is assigned by reference.
@@ -315,8 +317,8 @@ namespace myChristmas
                 serializer.Serialize(stream, gameSettings);
                 stream.Close();
 
-                // The container is disposed only on success; the catch path leaves the stream and
-                // container as they were.
+                // The container is disposed here on success; the catch path closes the stream and
+                // the container.
                 container.Dispose();
 
                 MyGlobals.isSavingLoading = false;
@@ -326,6 +328,10 @@ namespace myChristmas
             {
                 // Any failure, including a removed storage device, ends up here and clears the
                 // busy flag so the player can try again.
+                if (stream != null)
+                    stream.Close();
+                if (container != null)
+                    container.Dispose();
                 MyGlobals.isSavingLoading = false;
                 System.Diagnostics.Trace.WriteLine("Error saving: " + e);
                 menuSave.Text = "Save failed";

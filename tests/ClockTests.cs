@@ -75,7 +75,13 @@ namespace myChristmas.Tests
         static void SantasArrival()
         {
             Play play = new Play(fullVersion: true).Start();
+            // An arrival that was never set (all zero) opens at the screen's own defaults.
+            Settings.SantasArrival = new SantaTime { Month = 0, Day = 0, Hour = 0, Minute = 0 };
             play.Press(Buttons.DPadLeft, Buttons.A, Buttons.DPadDown, Buttons.A);
+            Assert.Contains("Month: December [", play.Screen);
+            Assert.Contains("Day: 25th\nHour: 6\nMinute: 30", play.Screen);
+            Settings.SantasArrival = new SantaTime();
+            play.Press(Buttons.B, Buttons.A);
             Assert.Contains("Set Santa's Arrival", play.Screen);
             play.Press(Buttons.A, Buttons.DPadDown, Buttons.A, Buttons.DPadDown, Buttons.A, Buttons.DPadDown, Buttons.A,
                 Buttons.DPadDown, Buttons.A);

@@ -142,6 +142,15 @@ namespace myChristmas.Tests
             Near(new Vector3(2.786f, 1.3f, -1.345f), Settings.Tree.Decorations[1].Position);
             Assert.Equal(-1, Settings.Tree.Decorations[2].Model);
 
+            // Back in the box, the next ornament: A before the camera has reached a spot hangs nothing.
+            play.Press(Buttons.B, Buttons.DPadRight);
+            ConsoleController.Press(Buttons.A);
+            play.Seconds(0.1);
+            ConsoleController.Press(Buttons.A);
+            play.Seconds(0.1);
+            Assert.Equal(1, Settings.Tree.Decorations[1].Model);
+            Assert.Equal(-1, Settings.Tree.Decorations[2].Model);
+
             play.Press(Buttons.B);
             Assert.Equal("DecorationsScreen", play.Top.GetType().Name);
             Assert.False(MyGlobals.isLookingAt);
