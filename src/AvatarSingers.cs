@@ -31,6 +31,7 @@ namespace myChristmas
             {
                 // Assigning a description replaces the renderer. Update loads a random avatar only
                 // while the renderer is null, so assigning here skips that load.
+                avatarDescription = value;
                 avatarRenderer = new AvatarRenderer(value, true);
             }
         }
@@ -131,7 +132,7 @@ namespace myChristmas
 
         private void PlayRandomIdle()
         {
-            currentType = (AnimationType)GameHelper.Random.Next(3);
+            currentType = (AnimationType)GameHelper.Random.Next(4);
             idleAnimations[(int)currentType].CurrentPosition = TimeSpan.Zero;
         }
     }

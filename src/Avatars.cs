@@ -258,7 +258,7 @@ namespace myChristmas {
         private void PlayRandomIdle()
         {
             // This picks an idle at random and rewinds it so it plays from the start.
-            currentType = (AnimationType)GameHelper.Random.Next((int)AnimationType.Idle4);
+            currentType = (AnimationType)GameHelper.Random.Next((int)AnimationType.Idle4 + 1);
 
             idleAnimations[(int)currentType].CurrentPosition = TimeSpan.Zero;
         }

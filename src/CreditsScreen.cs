@@ -47,8 +47,8 @@ namespace myChristmas {
             if (time >= 50.0f) time = 50.0f;
             if (time < 0) time = 0;
 
-            // Alpha comes from SmoothStep over time / 50, so time 25 gives the midpoint, 127.5.
-            Color color = new Color(255.0f, 255.0f, 255.0f, MathHelper.SmoothStep(0, 255, time / 50.0f));
+            // Alpha comes from SmoothStep over time / 50, so time 25 gives the midpoint, 0.5.
+            Color color = new Color(1.0f, 1.0f, 1.0f, MathHelper.SmoothStep(0, 1, time / 50.0f));
             spriteBatch.Draw(overlay, new Vector2(0, 0), color);
 
 

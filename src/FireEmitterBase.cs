@@ -167,13 +167,16 @@ namespace myChristmas
         public override void Update( GameTime gameTime )
         {
 
-            // The vertex buffer is created on the first Update and replaced on each rebuild.
+            // The vertex buffer is created on the first Update and replaced (the old one disposed)
+            // on each rebuild.
             if ( vb == null | RebuildIndices)
             {
                 if ( RebuildIndices )
                     LoadParticles( false );
 
                 RebuildIndices = false;
+                if (vb != null)
+                    vb.Dispose();
                 vb = new DynamicVertexBuffer(
                  base.Game.GraphicsDevice,
                  typeof( ParticleVertex ),
@@ -231,7 +234,7 @@ namespace myChristmas
 
             effect.Parameters["world"].SetValue(world);
             effect.Parameters["vp"].SetValue(viewprojection);
-            effect.Parameters["EyePosition"].SetValue(Main.Camera.ProjectionMatrix.Translation);
+            effect.Parameters["EyePosition"].SetValue(Main.Camera.Position);
             effect.Parameters["noiseFreq"].SetValue(noiseFrequency);
 
             effect.Begin();
@@ -286,7 +289,7 @@ namespace myChristmas
             Quaternion q = Quaternion.CreateFromAxisAngle(
               globalAxis, angle);
 
-            myPosition = Vector3.Transform(target - myPosition,
+            myPosition = target + Vector3.Transform(myPosition - target,
               Matrix.CreateFromQuaternion(q));
         }
     }

@@ -256,9 +256,9 @@ namespace myChristmas
                 Main.Graphics.GraphicsDevice.SetRenderTarget(0, rtbigBen2);
                 Main.Graphics.GraphicsDevice.Clear(Color.White);
 
-                // Blending off and the effect begun inside the batch, so the greyscale shader
-                // replaces the sprite pixel shader for this copy.
-                spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+                // Blending off, immediate sorting and the effect begun inside the batch, so the
+                // sprite is drawn while the greyscale shader replaces the sprite pixel shader.
+                spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
                 blackAndWhite.Begin();
                 blackAndWhite.CurrentTechnique.Passes[0].Begin();
 
@@ -337,7 +337,7 @@ namespace myChristmas
                 Main.Graphics.GraphicsDevice.SetRenderTarget(0, rtEiffel2);
                 Main.Graphics.GraphicsDevice.Clear(Color.White);
 
-                spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Deferred, SaveStateMode.None);
+                spriteBatch.Begin(SpriteBlendMode.None, SpriteSortMode.Immediate, SaveStateMode.None);
                 blackAndWhite.Begin();
                 blackAndWhite.CurrentTechnique.Passes[0].Begin();
 

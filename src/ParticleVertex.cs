@@ -74,8 +74,8 @@ namespace myChristmas
         {
             position = Position;
             textureCoordinate = TextureCoordinate;
-            // All four extras start at 1, so sprite size and alpha are 1 until set.
-            extras = Vector4.One;
+            // The sprite width and height take XYScale; X and alpha start at 1.
+            extras = new Vector4(1, XYScale.X, XYScale.Y, 1);
             color = Color;
         }
 

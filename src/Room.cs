@@ -330,9 +330,9 @@ namespace myChristmas
             DrawMesh(netting, Main.Camera);
 
             light1Color = new Color(ChangeLights(Settings.Tree.LightColor1).ToVector3());
-            // The backlight follows only the first light of strand one, so in Color_cycle mode it
-            // tracks that single bulb's timer.
-            DrawBacklight(backLight, LightBrightness(Settings.Tree.LightTypes, 1, lights1[0], gameTime), light1Color);
+            // The backlight follows only the first light of strand one, taking the brightness that
+            // bulb got above, so its Color_cycle timer advances once a frame.
+            DrawBacklight(backLight, spriteArrayLights1[0].Color.A / 255f, light1Color);
 
             // Blending is switched off again so later drawing starts from opaque state.
             Main.Graphics.GraphicsDevice.RenderState.AlphaBlendEnable = false;

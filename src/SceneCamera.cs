@@ -27,7 +27,7 @@ namespace myChristmas
         public bool isTransitionComplete { get; set; }
 
         float cameraTime;
-        float customTranitionTime;
+        float customTranitionTime = transitionTime;
         public bool ManualControl { get; set; }
 
         public SceneCamera()
@@ -65,7 +65,7 @@ namespace myChristmas
                 // give a zero axis. The pitch clamp below keeps LookAt away from that case.
                 Vector3 right = Vector3.Cross(Vector3.Up, LookAt);
                 Vector3 flatFront = Vector3.Cross(right, Vector3.Up);
-                Matrix pitchMatrix = Matrix.CreateFromAxisAngle(right, pitch);
+                Matrix pitchMatrix = Matrix.CreateFromAxisAngle(Vector3.Normalize(right), pitch);
                 Matrix yawMatrix = Matrix.CreateFromAxisAngle(Vector3.Up, yaw);
 
                 Vector3 combined = Vector3.TransformNormal(LookAt, pitchMatrix * yawMatrix);
@@ -88,13 +88,11 @@ namespace myChristmas
             {
                 //-------CAMERA HOP-------//
                 cameraTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
-                // The clamp and the completion flag use the fixed two-second constant, not
-                // customTranitionTime. With a shorter custom time the ratio passes 1 early, and
-                // SmoothStep clamps it. With a longer custom time the ratio stops below 1 and the
-                // target is never reached.
-                if (cameraTime > transitionTime)
+                // The clamp and the completion flag use the transition time that SetTarget was
+                // given (two seconds before any), so the ratio reaches 1 exactly at the target.
+                if (cameraTime > customTranitionTime)
                 {
-                    cameraTime = transitionTime;
+                    cameraTime = customTranitionTime;
                     isTransitionComplete = true;
                 }
 
