@@ -96,7 +96,7 @@ namespace myChristmas
                 // Animation
                 bool finished = false;
                 // This keeps the index within the four-element idleAnimations array.
-                if ((int)currentType <= 3)
+                if (currentType <= AnimationType.Idle4)
                 {
                     // Looping is off, so CurrentPosition stops at Length and the equality test
                     // below can detect the end.
@@ -132,7 +132,7 @@ namespace myChristmas
 
         private void PlayRandomIdle()
         {
-            currentType = (AnimationType)GameHelper.Random.Next(4);
+            currentType = (AnimationType)GameHelper.Random.Next((int)AnimationType.Idle4 + 1);
             idleAnimations[(int)currentType].CurrentPosition = TimeSpan.Zero;
         }
     }

@@ -121,7 +121,7 @@ namespace myChristmas
             Position = new Vector3(-2.14f, 2.03f, -1.42f);
             // Minute hand is 6 degrees per minute within the hour, e.g. 10:15.5 gives 15.5 * 6 =
             // 93.
-            Rotation = new Vector3(0.0f, MathHelper.ToRadians(45), -MathHelper.ToRadians((((float)currentTime.TimeOfDay.TotalMinutes - ((int)currentTime.TimeOfDay.Hours * 60)) * 6.0f)));
+            Rotation = new Vector3(0.0f, MathHelper.ToRadians(45), -MathHelper.ToRadians((((float)currentTime.TimeOfDay.TotalMinutes - (currentTime.TimeOfDay.Hours * 60)) * 6.0f)));
             DrawMyModel(model);
             // Hour hand is 30 degrees per hour using fractional hours, e.g. 14:30 gives 14.5 * 30
             // = 435, the same angle as 75.

@@ -69,7 +69,7 @@ namespace myChristmas {
             }
 
             avatarRenderer.AmbientLightColor = new Vector3(0.25f);
-            avatarRenderer.LightColor = new Vector3(Color.BurlyWood.ToVector3().X, Color.BurlyWood.ToVector3().Y, Color.BurlyWood.ToVector3().Z);
+            avatarRenderer.LightColor = Color.BurlyWood.ToVector3();
             avatarRenderer.LightDirection = new Vector3(-0.1f, 0.2f, 0.2f);
 
 

@@ -135,7 +135,7 @@ namespace myChristmas
 
                     // Particles step along X by particleScale * i / 7: with scale 1, the quad
                     // starting at vertex 8 sits about 1.14 to the right.
-                    float particleX = myPosition.X + particleScale * (float)(i) / 7;
+                    float particleX = myPosition.X + particleScale * i / 7;
                     float particleY = myPosition.Z;
 
                     m_sprites[i + j].Position = new Vector3(

@@ -158,7 +158,7 @@ namespace myChristmas
                 // Gamers whose Tag is not yet a LivePlayer are skipped when sending.
                 if (localGamer.Tag is LivePlayer)
                 {
-                    PacketWriter.Write((int)0);
+                    PacketWriter.Write((int)networkState.None);
                     PacketWriter.Write((localGamer.Tag as LivePlayer).isHouse);
                     localGamer.SendData(PacketWriter, SendDataOptions.InOrder);
                 }
@@ -469,7 +469,7 @@ namespace myChristmas
 
                 // A house searches with one local gamer. A visitor brings up to 4.
                 if (isHouse) { joiningGamers = ChooseGamers(NetworkSessionType, playerIndex, 1); }
-                else { joiningGamers = ChooseGamers(NetworkSessionType, playerIndex, 4); }
+                else { joiningGamers = ChooseGamers(NetworkSessionType, playerIndex, maxLocalGamers); }
 
                 NetworkSessionProperties searchProperties = new NetworkSessionProperties();
 
@@ -510,7 +510,7 @@ namespace myChristmas
                 IEnumerable<SignedInGamer> joiningGamers;
 
                 if(isHouse) { joiningGamers = ChooseGamers(NetworkSessionType, playerIndex, 1); }
-                else { joiningGamers = ChooseGamers(NetworkSessionType, playerIndex, 4); }                
+                else { joiningGamers = ChooseGamers(NetworkSessionType, playerIndex, maxLocalGamers); }                
                 
                 NetworkSessionProperties searchProperties = new NetworkSessionProperties();
                 if (isHouse) { searchProperties[0] = 0; }

@@ -896,7 +896,7 @@ namespace myChristmas
                     santaMoveTime = 0.0f;
                     isSantaDrawing = false;
                 }
-                spriteBatch.Draw(santa, new Vector2((float)MathHelper.Lerp(384, 760, (santaMoveTime / 20.0f)), 90), Color.White);
+                spriteBatch.Draw(santa, new Vector2(MathHelper.Lerp(384, 760, (santaMoveTime / 20.0f)), 90), Color.White);
             }
             if (Guide.IsTrialMode)
             {
@@ -990,7 +990,7 @@ namespace myChristmas
                     basic.SpecularPower = 39;
                     basic.DirectionalLight0.Enabled = true;
                     basic.DirectionalLight0.DiffuseColor = new Vector3(0.5f, 0.5f, 0.5f);
-                    basic.DirectionalLight0.SpecularColor = new Vector3(0.6f, 0.6f, 0.6f) * (MyGlobals.GlobalLight / 2.0f); ;
+                    basic.DirectionalLight0.SpecularColor = new Vector3(0.6f, 0.6f, 0.6f) * (MyGlobals.GlobalLight / 2.0f);
                     basic.DirectionalLight0.Direction = new Vector3(0.01f, -0.01f, 0);
 
                     basic.View = Camera.ViewMatrix;

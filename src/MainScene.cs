@@ -83,12 +83,12 @@ namespace myChristmas
                         (Main.InputState.CurrentGamePadStates[(int)GameHelper.ControllingPlayer.Value].ThumbSticks.Left.X < -0.5f &&
                         Main.InputState.LastGamePadStates[(int)GameHelper.ControllingPlayer.Value].ThumbSticks.Left.X > -0.5f))
                     {
-                        // Stepping past either end wraps: below 0 becomes About, and above 5
-                        // becomes Door.
+                        // Stepping past either end stops there: below About stays About, and past
+                        // Door stays Door.
                         highlightedFeature--;
-                        if ((int)highlightedFeature < 0)
+                        if (highlightedFeature < Feature.About)
                             highlightedFeature = Feature.About;
-                        if ((int)highlightedFeature > 5)
+                        if (highlightedFeature > Feature.Door)
                             highlightedFeature = Feature.Door;
                         SetTargetForCameraMovement(highlightedFeature);
                     }
@@ -97,9 +97,9 @@ namespace myChristmas
                         Main.InputState.LastGamePadStates[(int)GameHelper.ControllingPlayer.Value].ThumbSticks.Left.X < 0.5f))
                     {
                         highlightedFeature++;
-                        if ((int)highlightedFeature < 0)
+                        if (highlightedFeature < Feature.About)
                             highlightedFeature = Feature.About;
-                        if ((int)highlightedFeature > 5)
+                        if (highlightedFeature > Feature.Door)
                             highlightedFeature = Feature.Door;
                         SetTargetForCameraMovement(highlightedFeature);
                     }

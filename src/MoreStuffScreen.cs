@@ -93,7 +93,7 @@ namespace myChristmas
                 }
 
                 // Eases height from 0 to 2.3; at speed 0.5 x is 1.15, placing the model at Y 0.65.
-                var x=MathHelper.SmoothStep(0, 2.3f, speed / 1f);
+                var x=MathHelper.SmoothStep(0, 2.3f, speed);
                 fishtankBookPos = new Vector3(fishtankBookPos.X, -0.5f+x, fishtankBookPos.Z);
 
                 if (i == 0)

@@ -290,9 +290,9 @@ namespace myChristmas
                 light1Color = ChangeLights(Settings.Tree.LightColor1);
 
                 spriteArrayLights1[i].Color = new Color(
-                        (float)light1Color.R / 255f,
-                        (float)light1Color.G / 255f,
-                        (float)light1Color.B / 255f,
+                        light1Color.R / 255f,
+                        light1Color.G / 255f,
+                        light1Color.B / 255f,
                         LightBrightness(Settings.Tree.LightTypes, 1, lights1[i], gameTime));
             }
             for (int i = 0; i < spriteArrayLights2.Length; i++)
@@ -300,9 +300,9 @@ namespace myChristmas
                 light2Color = ChangeLights(Settings.Tree.LightColor2);
 
                 spriteArrayLights2[i].Color = new Color(
-                        (float)light2Color.R / 255f,
-                        (float)light2Color.G / 255f,
-                        (float)light2Color.B / 255f,
+                        light2Color.R / 255f,
+                        light2Color.G / 255f,
+                        light2Color.B / 255f,
                         LightBrightness(Settings.Tree.LightTypes, 2, lights2[i], gameTime));
             }
             for (int i = 0; i < spriteArrayLights3.Length; i++)
@@ -310,9 +310,9 @@ namespace myChristmas
                 light3Color = ChangeLights(Settings.Tree.LightColor3);
 
                 spriteArrayLights3[i].Color = new Color(
-                        (float)light3Color.R / 255f,
-                        (float)light3Color.G / 255f,
-                        (float)light3Color.B / 255f,
+                        light3Color.R / 255f,
+                        light3Color.G / 255f,
+                        light3Color.B / 255f,
                         LightBrightness(Settings.Tree.LightTypes, 3, lights3[i], gameTime));
             }
 

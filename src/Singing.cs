@@ -200,7 +200,7 @@ namespace myChristmas
                             }
 
                             // Runs once per session, sending this gamer's avatar description
-                            // reliably to the others, with message type 1 written first.
+                            // reliably to the others, with networkState.AvatarDescription written first.
                             if (!sendOnce)
                             {
                                 foreach (SignedInGamer gamer in SignedInGamer.SignedInGamers)
@@ -213,7 +213,7 @@ namespace myChristmas
                                         {
                                             (localGamer.Tag as LivePlayer).AvatarDescription = gamer.Avatar.Description;
 
-                                            Main.Live.PacketWriter.Write(1);
+                                            Main.Live.PacketWriter.Write((int)networkState.AvatarDescription);
                                             Main.Live.PacketWriter.Write(gamer.Avatar.Description);
                                             localGamer.SendData(Main.Live.PacketWriter, SendDataOptions.Reliable);
                                             break;

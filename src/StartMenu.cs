@@ -51,7 +51,7 @@ namespace myChristmas {
             ThreadStarter = () =>
             {
                 //Run loading on hardware thread 4
-                Thread.CurrentThread.SetProcessorAffinity(new[] { 4 });
+                Thread.CurrentThread.SetProcessorAffinity(4);
                 LoadSettings();
             };
         }

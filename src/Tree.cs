@@ -102,7 +102,7 @@ namespace myChristmas
 
                     // Scaling by GlobalLight makes the tint follow the room's overall light level.
                     effect.AmbientLightColor = color.ToVector3() * MyGlobals.GlobalLight;
-                    effect.DiffuseColor = (new Vector3(1f));
+                    effect.DiffuseColor = new Vector3(1f);
 
 
                     effect.View = Main.Camera.ViewMatrix;
