@@ -45,8 +45,7 @@ namespace myChristmas
             sfxDing = game.Content.Load<SoundEffect>("Room/Clock/Chime");
 
             // Seeding with the current hour keeps the clock from chiming at startup.
-            DateTime currentTime = DateTime.Now;
-            lastHour = currentTime.Hour;
+            lastHour = DateTime.Now.Hour;
         }
 
         #endregion

@@ -18,8 +18,7 @@ namespace myChristmas {
         
         public CreditsScreen()
             : base("Credits") {
-                ContentManager content = Main.ScreenManager.Game.Content;
-                overlay = content.Load<Texture2D>(@"Menu/About/Credits_Overlay");
+                overlay = Main.ScreenManager.Game.Content.Load<Texture2D>(@"Menu/About/Credits_Overlay");
         }
         protected override void OnCancel(PlayerIndex playerIndex) {
             // This returns the camera to the about text close-up.

@@ -136,12 +136,12 @@ namespace myChristmas
                     // Particles step along X by particleScale * i / 7: with scale 1, the quad
                     // starting at vertex 8 sits about 1.14 to the right.
                     float particleX = myPosition.X + particleScale * i / 7;
-                    float particleY = myPosition.Z;
+                    float particleZ = myPosition.Z;
 
                     m_sprites[i + j].Position = new Vector3(
                     particleX,
                     myPosition.Y + (m_sprites[i + j].Data.Z) / 2,
-                    particleY);
+                    particleZ);
 
                     m_sprites[i + j].Color = particleColor;
 

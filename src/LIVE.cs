@@ -483,10 +483,8 @@ namespace myChristmas
                 else { searchProperties[1] = 0; }
 
                 // Search for sessions.
-                IAsyncResult result = NetworkSession.BeginFind(NetworkSessionType, joiningGamers,
+                return NetworkSession.BeginFind(NetworkSessionType, joiningGamers,
                     searchProperties, null, null);
-
-                return result;
             }
             catch (Exception e)
             {
@@ -527,7 +525,6 @@ namespace myChristmas
             catch (Exception e)
             {
                 Trace.WriteLine("FindSessionsMenuEntrySelected: "+e);
-                return;
             }
         }
 

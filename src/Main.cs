@@ -547,8 +547,7 @@ namespace myChristmas
                 readyToExit = false;
                 if (!Guide.IsVisible)
                 {
-                    string message = "Are you sure you want to exit?";
-                    IAsyncResult result = Guide.BeginShowMessageBox("Message", message, new string[] { "Yes", "No" }, 0, MessageBoxIcon.Warning, ExitGame, null);
+                    Guide.BeginShowMessageBox("Message", "Are you sure you want to exit?", new string[] { "Yes", "No" }, 0, MessageBoxIcon.Warning, ExitGame, null);
                 }
             }
 
@@ -1013,7 +1012,7 @@ namespace myChristmas
         {
             String line;
             Microsoft.Xna.Framework.GamerServices.AvatarDescription desc = Microsoft.Xna.Framework.GamerServices.AvatarDescription.CreateRandom();
-            byte[] temparray = new byte[1021];
+            byte[] descriptionBytes = new byte[1021];
 
             if (File.Exists(filename))
             {
@@ -1025,11 +1024,10 @@ namespace myChristmas
 
                     while ((line = reader.ReadLine()) != null)
                     {
-                        temparray[i] = Convert.ToByte(line);
+                        descriptionBytes[i] = Convert.ToByte(line);
                         i++;
                     }
-                    desc = new Microsoft.Xna.Framework.GamerServices.AvatarDescription(temparray);
-                    return desc;
+                    return new Microsoft.Xna.Framework.GamerServices.AvatarDescription(descriptionBytes);
                 }
                 finally
                 {

@@ -70,11 +70,9 @@ namespace myChristmas
                 // Skips the first queued song, so playback opens on a shuffled track rather than
                 // the queue head.
                 MediaPlayer.MoveNext();
-                return;
             }
             catch
             {
-                return;
             }
         }
 
@@ -100,11 +98,9 @@ namespace myChristmas
                 {
                     this.PlayingSong.SongName = "Unknown";
                 }
-                return;
             }
             catch
             {
-                return;
             }
         }
 

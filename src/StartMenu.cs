@@ -80,14 +80,13 @@ namespace myChristmas {
                 FilePath = Path.Combine(data.Path, "Settings.xml");
                 if (File.Exists(FilePath))
                 {
-                    XmlSerializer xs = null; ;
                     try
                     {
                         // The file is opened for read only. OpenOrCreate has no effect here
                         // because the file's existence was just checked.
                         using (FileStream settings = File.Open(FilePath, FileMode.OpenOrCreate, FileAccess.Read))
                         {
-                            xs = new XmlSerializer(typeof(GameSettings));
+                            XmlSerializer xs = new XmlSerializer(typeof(GameSettings));
                             GameSettings LoadedSet = (GameSettings)xs.Deserialize(settings);
 
                             Settings.ClockChimes = LoadedSet.ClockChimes;

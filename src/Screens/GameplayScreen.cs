@@ -42,8 +42,8 @@ namespace myChristmas.Screens {
             // LivePlayer.
             if ((Main.Live.NetworkSession != null) && (!IsExiting) && (Main.Live.NetworkSession.SessionState == NetworkSessionState.Playing)) {
                 foreach (NetworkGamer thisNetworkGamer in Main.Live.NetworkSession.AllGamers) {
-                    LivePlayer gamerP = thisNetworkGamer.Tag as LivePlayer;
-                    if (gamerP.isHouse) {
+                    LivePlayer player = thisNetworkGamer.Tag as LivePlayer;
+                    if (player.isHouse) {
                         oneIsHouse = true;
                         break;
                     }
