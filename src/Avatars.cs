@@ -29,7 +29,7 @@ namespace myChristmas {
 
 
         private AnimationType currentType;
-        private float speed;
+        private float walkTime;
 
 
         /// <summary>
@@ -142,26 +142,26 @@ namespace myChristmas {
                 float rotation;
                 if (Direction)
                 {
-                    // speed holds the seconds since the walk began. z runs from -14 to 10 over 28
+                    // walkTime is the seconds since the walk began. z runs from -14 to 10 over 28
                     // seconds, so at 14 s z is -2. Lerp does not clamp, so from 28 to 45 s the
                     // walker continues past 10.
-                    position = new Vector3(x, 0.04f, MathHelper.Lerp(-14, 10, (speed / 28)));
+                    position = new Vector3(x, 0.04f, MathHelper.Lerp(-14, 10, (walkTime / 28)));
                     // The two walking directions use opposite yaw, 180 and 0 degrees.
                     rotation = MathHelper.ToRadians(180);
                 }
                 else
                 {
-                    position = new Vector3(x, 0.04f, MathHelper.Lerp(10, -14, (speed / 28)));
+                    position = new Vector3(x, 0.04f, MathHelper.Lerp(10, -14, (walkTime / 28)));
                     rotation = MathHelper.ToRadians(0);
                 }
                 // Time is added after the position is computed, so each frame uses the previous
                 // frame's elapsed total.
-                speed += (float)gameTime.ElapsedGameTime.TotalSeconds;
+                walkTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
                 // At 45 seconds the walk resets to the start of the street and the walker hides.
                 // The renderer is kept, so the next walk reuses the same appearance.
-                if (speed >= 45)
+                if (walkTime >= 45)
                 {
-                    speed = 0;
+                    walkTime = 0;
                     isEnabled = false;
                 }
 

@@ -278,7 +278,7 @@ namespace myChristmas
             if (Main.MusicState == MusicState.ChristmasCarols)
             {           
             
-                int width = 425;
+                int centerX = 425;
 
                 
                 // Render target contents can be lost after a device reset, so the target is
@@ -314,7 +314,7 @@ namespace myChristmas
                     {
 						// Each name is centred on x = 425, and its row is 140 + LineSpacing * i;
 						// for example, with a LineSpacing of 30, row 3 is drawn at y = 230.
-						spriteBatch.DrawString(fontNames, songName[i], new Vector2(width - fontNames.MeasureString(songName[i]).X / 2, 140 + fontNames.LineSpacing * i), c);
+						spriteBatch.DrawString(fontNames, songName[i], new Vector2(centerX - fontNames.MeasureString(songName[i]).X / 2, 140 + fontNames.LineSpacing * i), c);
                     }
                 }
                 

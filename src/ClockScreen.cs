@@ -23,25 +23,25 @@ namespace myChristmas
         {
             // Only this entry and Hide menu are locals, because the other three entries have their
             // text rewritten later.
-            MenuEntry setClockTime = new MenuEntry("Set Santa's arrival");
-            MenuEntry menuExit = new MenuEntry("Hide menu");
+            MenuEntry menuSetSanta = new MenuEntry("Set Santa's arrival");
+            MenuEntry menuHide = new MenuEntry("Hide menu");
 
             MenuEntries.Add(menuViewClockFace);
-            MenuEntries.Add(setClockTime);
+            MenuEntries.Add(menuSetSanta);
             MenuEntries.Add(menuSfxOnOff);
             MenuEntries.Add(menuTickTockSfx);
-            MenuEntries.Add(menuExit);
+            MenuEntries.Add(menuHide);
 
             menuViewClockFace.Selected += menuViewClockFace_Selected;
-            setClockTime.Selected += menuSetSanta_Selected;
+            menuSetSanta.Selected += menuSetSanta_Selected;
             menuSfxOnOff.Selected += menuSfxOnOff_Selected;
-            menuExit.Selected += menuShowHide_Selected;
+            menuHide.Selected += menuShowHide_Selected;
             menuTickTockSfx.Selected += menuTickTockSfx_Selected;
 
             // In trial mode the Santa entry stays in the menu but carries upsell help text, and
             // selecting it goes to purchase instead.
             if (Microsoft.Xna.Framework.GamerServices.Guide.IsTrialMode)
-                setClockTime.Help = Resources.SantasArrival;
+                menuSetSanta.Help = Resources.SantasArrival;
 
             // Entry text must match the saved settings from the start, not the labels set in the
             // field initializers.

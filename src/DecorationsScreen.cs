@@ -360,15 +360,15 @@ namespace myChristmas
             int i = 0;
             foreach (ModelMesh modelMesh in model.Meshes)
             {
-                BoundingSphere position = modelMesh.BoundingSphere;
-                position = position.Transform(Matrix.Identity * absoluteBoneTransforms[modelMesh.ParentBone.Index]);
+                BoundingSphere bounds = modelMesh.BoundingSphere;
+                bounds = bounds.Transform(Matrix.Identity * absoluteBoneTransforms[modelMesh.ParentBone.Index]);
                 foreach (Effect currentEffect in modelMesh.Effects)
                 {
                     BasicEffect effect = (BasicEffect)currentEffect;
                     effect.PreferPerPixelLighting = true;
                     effect.LightingEnabled = true;
 
-                    float? intersection = position.Intersects(rayPosition);
+                    float? intersection = bounds.Intersects(rayPosition);
                     // Only the first mesh the ray hits while placing is picked; the index i
                     // matches both BallPositions and the decoration slots because both follow mesh
                     // order.
@@ -393,7 +393,7 @@ namespace myChristmas
                 }
                 // A marker is drawn only while placing, only for empty spots, and only when not
                 // under the centre ray, so the targeted spot shows the preview ornament instead.
-                if (!position.Intersects(rayPosition).HasValue && placingDecor && Settings.Tree.Decorations[i].Model == -1)
+                if (!bounds.Intersects(rayPosition).HasValue && placingDecor && Settings.Tree.Decorations[i].Model == -1)
                 {
                     modelMesh.Draw();
                 }

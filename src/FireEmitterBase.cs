@@ -16,7 +16,7 @@ namespace myChristmas
         /// When set, the next Update rebuilds the vertices from the current position, scale and
         /// colour, reusing the last height.
         /// </summary>
-        public bool RebuildIndices { get; set; }
+        public bool RebuildVertices { get; set; }
 
         private VertexDeclaration m_vDec;
 
@@ -99,7 +99,7 @@ namespace myChristmas
               BufferUsage.WriteOnly);
             ib.SetData<short>(ibData);
 
-            RebuildIndices = false;
+            RebuildVertices = false;
             base.LoadContent();
         }
 
@@ -169,12 +169,12 @@ namespace myChristmas
 
             // The vertex buffer is created on the first Update and replaced (the old one disposed)
             // on each rebuild.
-            if ( vb == null | RebuildIndices)
+            if ( vb == null | RebuildVertices)
             {
-                if ( RebuildIndices )
+                if ( RebuildVertices )
                     LoadParticles( false );
 
-                RebuildIndices = false;
+                RebuildVertices = false;
                 if (vb != null)
                     vb.Dispose();
                 vb = new DynamicVertexBuffer(

@@ -19,7 +19,7 @@ namespace myChristmas
         private Model fireRack;
         private ParticleSystem amber;
         private ParticleSystem smoke;
-        private float addParticleSpeed;
+        private float spawnTimer;
         private FireEmitterBase fireSmallFront;
         private FireEmitterBase fireBackLarge;
         private FireEmitterBase fireMiddleMedium;
@@ -117,17 +117,17 @@ namespace myChristmas
             DrawMyModel(logsTop, 0.7f);
             DrawMyModel(fireRack, (float)GameHelper.Random.NextDouble() * 0.05f + 0.5f);
 
-            // Rescales the flames only when the global light changes, so indices are not rebuilt
+            // Rescales the flames only when the global light changes, so vertices are not rebuilt
             // every frame.
             if (lastGlobalLight != MyGlobals.GlobalLight)
             {
                 lastGlobalLight = MyGlobals.GlobalLight;
-                candleRight.RebuildIndices = true;
-                candleLeft.RebuildIndices = true;
-                fireBackLarge.RebuildIndices = true;
-                fireMiddleMedium.RebuildIndices = true;
-                fireSmallFront.RebuildIndices = true;
-                fireSmallRight.RebuildIndices = true;
+                candleRight.RebuildVertices = true;
+                candleLeft.RebuildVertices = true;
+                fireBackLarge.RebuildVertices = true;
+                fireMiddleMedium.RebuildVertices = true;
+                fireSmallFront.RebuildVertices = true;
+                fireSmallRight.RebuildVertices = true;
 
                 // Flame size follows room light, e.g. GlobalLight 0.5 makes the back fire 0.35 *
                 // 0.5 = 0.175.
@@ -161,10 +161,10 @@ namespace myChristmas
 
                 // Adds one amber and one smoke particle every 0.2 s, about 5 per second; Amber's
                 // cap is 30.
-                addParticleSpeed += (float)gameTime.ElapsedGameTime.TotalSeconds;
-                if (addParticleSpeed >= 0.2)
+                spawnTimer += (float)gameTime.ElapsedGameTime.TotalSeconds;
+                if (spawnTimer >= 0.2)
                 {
-                    addParticleSpeed = 0.0f;
+                    spawnTimer = 0.0f;
                     // Spawn x falls between -0.15 and 0.55 at a fixed depth of -3, with no initial
                     // velocity.
                     amber.AddParticle(new Vector3(-0.15f + (float)GameHelper.Random.NextDouble() * 0.7f, 0, -3), new Vector3(0, 0, 0));

@@ -657,10 +657,10 @@ namespace myChristmas
                 Main.House = false;
                 // Throws GamerPrivilegeException when the inviting pad has no signed-in gamer. The
                 // catch below traces it.
-                IEnumerable<SignedInGamer> gamer = ChooseGamers(NetworkSessionType, e.Gamer.PlayerIndex, maxLocalGamers);
+                IEnumerable<SignedInGamer> gamers = ChooseGamers(NetworkSessionType, e.Gamer.PlayerIndex, maxLocalGamers);
                 // The invited pad becomes the controlling player for every later screen.
                 GameHelper.ControllingPlayer = e.Gamer.PlayerIndex;
-                IAsyncResult result = NetworkSession.BeginJoinInvited(gamer, null, null);
+                IAsyncResult result = NetworkSession.BeginJoinInvited(gamers, null, null);
 
                 ThreadSession thread = new ThreadSession(result);
                 thread.OperationCompleted += JoinInviteOperationCompleted;

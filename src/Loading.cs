@@ -81,15 +81,15 @@ namespace myChristmas
         public void Update(GameTime gameTime, Game game)
         {
             int count = 0;
-            foreach (SignedInGamer gamersList in Gamer.SignedInGamers)
+            foreach (SignedInGamer signedInGamer in Gamer.SignedInGamers)
             {
-                if (gamersList.Avatar != null)
+                if (signedInGamer.Avatar != null)
                 {
                     if (gamers[count] == null)
                     {
                         gamers[count] = new AvatarSingers(game);
                         gamers[count].isEnabled = true;
-                        gamers[count].Description = new AvatarDescription(gamersList.Avatar.Description);
+                        gamers[count].Description = new AvatarDescription(signedInGamer.Avatar.Description);
                         // Spaces avatars 0.7 apart from x = -0.5: slots 0..3 stand at -0.5, 0.2,
                         // 0.9 and 1.6.
                         gamers[count].Position = new Vector3(-0.5f + (count * 0.7f), 0.0f, 2.0f);
@@ -215,9 +215,9 @@ namespace myChristmas
                 // avatars are drawn over the picture.
                 GameHelper.Enable3DDrawing(game.GraphicsDevice);
                 int count = 0;
-                foreach (SignedInGamer gamersList in Gamer.SignedInGamers)
+                foreach (SignedInGamer signedInGamer in Gamer.SignedInGamers)
                 {
-                    if (gamersList.Avatar != null)
+                    if (signedInGamer.Avatar != null)
                     {
                         if (gamers[count] != null)
                         {
@@ -279,9 +279,9 @@ namespace myChristmas
 
                 // Move avatars
                 count = 0;
-                foreach (SignedInGamer gamersList in Gamer.SignedInGamers)
+                foreach (SignedInGamer signedInGamer in Gamer.SignedInGamers)
                 {
-                    if (gamersList.Avatar != null)
+                    if (signedInGamer.Avatar != null)
                     {
                         if (gamers[count] != null)
                         {

@@ -852,12 +852,12 @@ namespace myChristmas
             singing.Draw(gameTime, spriteBatch);
 
             // Entries can be null. Selected decorations get their effects set but are not drawn.
-            foreach (Decoration decorations in Settings.Tree.Decorations)
+            foreach (Decoration decoration in Settings.Tree.Decorations)
             {
-                if (decorations == null)
+                if (decoration == null)
                     continue;
-                if(decorations.Model > -1)
-                    DrawDecorMesh(balls[decorations.Model], decorations.Position, decorations.RotationY, decorations.isSelected);
+                if(decoration.Model > -1)
+                    DrawDecorMesh(balls[decoration.Model], decoration.Position, decoration.RotationY, decoration.isSelected);
             }
             GameHelper.Enable3DDrawing(GraphicsDevice);
             dust.CustomDraw(gameTime);

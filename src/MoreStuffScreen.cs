@@ -23,17 +23,17 @@ namespace myChristmas
         /// Animation progress clamped to 0..1; rises while the screen is open and falls after
         /// cancel.
         /// </summary>
-        float speed=0f;
+        float progress=0f;
         /// <summary>
         /// Index of the page texture shown, cycling 0, 1, 2.
         /// </summary>
-        int i=0;
+        int pageIndex=0;
 
         Vector3 fishtankBookPos = new Vector3(-1.9f, 1.3f, 1.6f);
-        Vector3 fisthankBookRot = new Vector3(-0.15f, 0.45f, -1.25f);
+        Vector3 fishtankBookRot = new Vector3(-0.15f, 0.45f, -1.25f);
 
         Vector3 avatarBookPos = new Vector3(-1.9f, 1.3f, 1.6f);
-        Vector3 avatarkBookRot = new Vector3(-0.15f, 0.45f, -1.25f);
+        Vector3 avatarBookRot = new Vector3(-0.15f, 0.45f, -1.25f);
 
         /// <summary>
         /// True while open; OnCancel sets it false so the model slides back down.
@@ -59,10 +59,10 @@ namespace myChristmas
         void next_Selected(object sender, PlayerIndexEventArgs e)
         {
             // Wraps past the last page back to the first, so pressing Next on page 2 shows page 0.
-            i++;
-            if (i > 2)
+            pageIndex++;
+            if (pageIndex > 2)
             {
-                i = 0;
+                pageIndex = 0;
             }
         }
 
@@ -74,41 +74,42 @@ namespace myChristmas
             {
                 if (start)
                 {
-                    speed += (float)gameTime.ElapsedGameTime.TotalSeconds;
+                    progress += (float)gameTime.ElapsedGameTime.TotalSeconds;
 
                 }
                 else
                 {
-                    speed -= (float)gameTime.ElapsedGameTime.TotalSeconds;
+                    progress -= (float)gameTime.ElapsedGameTime.TotalSeconds;
                 }
 
                 // Clamping keeps progress in 0..1, which the SmoothStep below expects.
-                if(speed>1)
+                if(progress>1)
                 {
-                    speed = 1;
+                    progress = 1;
                 }
-                if (speed < 0)
+                if (progress < 0)
                 {
-                    speed = 0;
-                }
-
-                // Eases height from 0 to 2.3; at speed 0.5 x is 1.15, placing the model at Y 0.65.
-                var x=MathHelper.SmoothStep(0, 2.3f, speed);
-                fishtankBookPos = new Vector3(fishtankBookPos.X, -0.5f+x, fishtankBookPos.Z);
-
-                if (i == 0)
-                {
-                    DrawMesh(fishtank, fishtankBookPos, fisthankBookRot);
+                    progress = 0;
                 }
 
-                if (i == 1)
+                // Eases height from 0 to 2.3; at progress 0.5 rise is 1.15, placing the model at
+                // Y 0.65.
+                var rise=MathHelper.SmoothStep(0, 2.3f, progress);
+                fishtankBookPos = new Vector3(fishtankBookPos.X, -0.5f+rise, fishtankBookPos.Z);
+
+                if (pageIndex == 0)
                 {
-                    DrawMesh(fishtank, fishtankBookPos, fisthankBookRot);
+                    DrawMesh(fishtank, fishtankBookPos, fishtankBookRot);
                 }
 
-                if (i == 2)
+                if (pageIndex == 1)
                 {
-                    DrawMesh(fishtank, fishtankBookPos, fisthankBookRot);
+                    DrawMesh(fishtank, fishtankBookPos, fishtankBookRot);
+                }
+
+                if (pageIndex == 2)
+                {
+                    DrawMesh(fishtank, fishtankBookPos, fishtankBookRot);
                 }
                 
                 // Menu entries are drawn only in the non-bloom pass as well.
@@ -151,7 +152,7 @@ namespace myChristmas
                     // the rest keep their own.
                     if (k == 0)
                     {
-                        effect.Texture = pages[i];
+                        effect.Texture = pages[pageIndex];
                     }
                     k++;
 

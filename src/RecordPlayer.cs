@@ -64,7 +64,7 @@ namespace myChristmas
                     bobbingDirection = !bobbingDirection;
                 }
 
-                float result = 0f;
+                float bobAngle = 0f;
                 totalTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
                 // Arm sweep restarts after 600 s (ten minutes), independent of actual song length.
                 if (totalTime > 10 * 60)
@@ -76,17 +76,17 @@ namespace myChristmas
                 {
                     // Eases X rotation between -0.01 and 0.025; e.g. at 0.75 s into a half cycle
                     // the value is the midpoint, 0.0075.
-                    result = MathHelper.SmoothStep(-0.01f, 0.025f, bobbingTime / 1.5f);
+                    bobAngle = MathHelper.SmoothStep(-0.01f, 0.025f, bobbingTime / 1.5f);
                 }
                 else
                 {
-                    result = MathHelper.SmoothStep(0.025f, -0.01f, bobbingTime / 1.5f);
+                    bobAngle = MathHelper.SmoothStep(0.025f, -0.01f, bobbingTime / 1.5f);
                 }
 
                 // Z sweeps linearly from -0.48 to 0.13 over the ten minutes; at 300 s it is
                 // -0.175. Y keeps its current value.
                 this.armRotation = new Vector3(
-                    result,
+                    bobAngle,
                     this.armRotation.Y,
                     MathHelper.Lerp(-0.48f, 0.13f, totalTime / (10 * 60))
                     );

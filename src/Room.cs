@@ -26,7 +26,7 @@ namespace myChristmas
         private Effect projectedEffect;
         private Outdoor outdoor;
         private RenderTarget2D renderTarget;
-        private Texture2D smiley;
+        private Texture2D shadowMap;
         private Texture2D[] textures;
         private Model fireRack;
         private Matrix lightsViewProjectionMatrix;
@@ -213,7 +213,7 @@ namespace myChristmas
             Main.Graphics.GraphicsDevice.SetRenderTarget(0, null);
             // The shadow map must be fetched only after the target is unset; DrawModel reads this
             // texture as xShadowMap in the shadowed pass.
-            smiley = renderTarget.GetTexture();
+            shadowMap = renderTarget.GetTexture();
 
             //  Draw shadowed scene
             Main.Graphics.GraphicsDevice.Clear(ClearOptions.Target | ClearOptions.DepthBuffer, Color.Black, 1.0f, 0);
@@ -691,7 +691,7 @@ namespace myChristmas
                     // Transforms the vertex into the light's clip space so the shader can compare
                     // its depth against the shadow map.
                     effect.Parameters["xLightsWorldViewProjection"].SetValue(world * lightsViewProjectionMatrix);
-                    effect.Parameters["xShadowMap"].SetValue(smiley);
+                    effect.Parameters["xShadowMap"].SetValue(shadowMap);
                 }
                 mesh.Draw();
             }

@@ -69,33 +69,33 @@ namespace myChristmas
 
             // Day is reset to 1 when it is past the end of the month. This also wraps the Day
             // increment. It uses the current year, so 29 February is only valid in leap years.
-            int getDaysInMonth = DateTime.DaysInMonth(DateTime.Today.Year, (int)month);
-            if (getDaysInMonth < Day)
+            int daysInMonth = DateTime.DaysInMonth(DateTime.Today.Year, (int)month);
+            if (daysInMonth < Day)
                 Day = 1;
 
-            string Ender = "error";
+            string suffix = "error";
 
-            int Ender2 = Day;
+            int lastDigit = Day;
             // For days after 10, the first digit is dropped to leave the last digit. For example,
             // 23 becomes "3", which gives "rd". Days 11 to 19 are then forced to "th" below.
-            if (Ender2 > 10)
-                Ender2 = Convert.ToInt16(Ender2.ToString().Remove(0, 1));
+            if (lastDigit > 10)
+                lastDigit = Convert.ToInt16(lastDigit.ToString().Remove(0, 1));
             
-            if (Ender2 == 0)
-                Ender = "th";
-            if (Ender2 == 1)
-                Ender = "st";
-            if (Ender2 == 2)
-                Ender = "nd";
-            if (Ender2 == 3)
-                Ender = "rd";
-            if (Ender2 >= 4)
-                Ender = "th";
+            if (lastDigit == 0)
+                suffix = "th";
+            if (lastDigit == 1)
+                suffix = "st";
+            if (lastDigit == 2)
+                suffix = "nd";
+            if (lastDigit == 3)
+                suffix = "rd";
+            if (lastDigit >= 4)
+                suffix = "th";
 
             if (Day > 10 && Day < 20)
-                Ender = "th";
+                suffix = "th";
 
-            menuDay.Text = "Day: " + Day.ToString() + Ender;
+            menuDay.Text = "Day: " + Day.ToString() + suffix;
             menuSave.Text = "Save";
         }
         protected override void OnCancel(Microsoft.Xna.Framework.PlayerIndex playerIndex)

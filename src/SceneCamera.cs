@@ -27,7 +27,7 @@ namespace myChristmas
         public bool isTransitionComplete { get; set; }
 
         float cameraTime;
-        float customTranitionTime = transitionTime;
+        float customTransitionTime = transitionTime;
         public bool ManualControl { get; set; }
 
         public SceneCamera()
@@ -90,23 +90,23 @@ namespace myChristmas
                 cameraTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
                 // The clamp and the completion flag use the transition time that SetTarget was
                 // given (two seconds before any), so the ratio reaches 1 exactly at the target.
-                if (cameraTime > customTranitionTime)
+                if (cameraTime > customTransitionTime)
                 {
-                    cameraTime = customTranitionTime;
+                    cameraTime = customTransitionTime;
                     isTransitionComplete = true;
                 }
 
                 // Position and LookAt are blended from the snapshot taken in SetTarget, not from
                 // the last frame. This gives one smooth ease from start to target.
                 Position = new Vector3(
-                    MathHelper.SmoothStep(previousPosition.X, TargetPosition.X, cameraTime / customTranitionTime),
-                    MathHelper.SmoothStep(previousPosition.Y, TargetPosition.Y, cameraTime / customTranitionTime),
-                    MathHelper.SmoothStep(previousPosition.Z, TargetPosition.Z, cameraTime / customTranitionTime));
+                    MathHelper.SmoothStep(previousPosition.X, TargetPosition.X, cameraTime / customTransitionTime),
+                    MathHelper.SmoothStep(previousPosition.Y, TargetPosition.Y, cameraTime / customTransitionTime),
+                    MathHelper.SmoothStep(previousPosition.Z, TargetPosition.Z, cameraTime / customTransitionTime));
                  
                 LookAt = new Vector3(
-                    MathHelper.SmoothStep(previousLookAtPosition.X, TargetLookAtPosition.X, cameraTime / customTranitionTime),
-                    MathHelper.SmoothStep(previousLookAtPosition.Y, TargetLookAtPosition.Y, cameraTime / customTranitionTime),
-                    MathHelper.SmoothStep(previousLookAtPosition.Z, TargetLookAtPosition.Z, cameraTime / customTranitionTime));
+                    MathHelper.SmoothStep(previousLookAtPosition.X, TargetLookAtPosition.X, cameraTime / customTransitionTime),
+                    MathHelper.SmoothStep(previousLookAtPosition.Y, TargetLookAtPosition.Y, cameraTime / customTransitionTime),
+                    MathHelper.SmoothStep(previousLookAtPosition.Z, TargetLookAtPosition.Z, cameraTime / customTransitionTime));
                 //Lookup Right Stick - gamepad
                 if (!Main.isShowingStartMenu)
                 {
@@ -145,7 +145,7 @@ namespace myChristmas
         {
             // The duration is stored even under manual control, but the start point and the target
             // are only captured when the camera is not in manual control.
-            customTranitionTime = transTime;
+            customTransitionTime = transTime;
             if (!ManualControl)
             {
                 // The current pose is captured as the start of the new ease. Retargeting in the

@@ -59,7 +59,7 @@ namespace myChristmas
         /// </summary>
         void Initialize(Game game)
         {
-            mouthRandom = 0;
+            expressionTimer = 0;
             sendOnce = false;
             sessionStarted = false;
 
@@ -102,13 +102,13 @@ namespace myChristmas
         bool sessionStarted;
 
         bool previousDoorState = false;
-        float doorOpenSpeed = 0;
+        float doorOpenProgress = 0;
 
         float waitTime = 0;
         bool startWait = false;
 
         
-        float mouthRandom = 0;
+        float expressionTimer = 0;
 
 
         bool sendOnce = false;
@@ -303,19 +303,18 @@ namespace myChristmas
 
 
                         //if main player leaves the network end game
-                        bool endGame = false;
-                        // Despite its name, endGame is true when the house is still present; the
-                        // host ends the game only when no house gamer remains.
+                        bool houseExists = false;
+                        // The host ends the game only when no house gamer remains.
                         foreach (NetworkGamer gamer in Main.Live.NetworkSession.AllGamers)
                         {
                             if ((gamer.Tag as LivePlayer).isHouse)
                             {
-                                endGame = true;
+                                houseExists = true;
                                 break;
                             }
                         }
 
-                        if (!endGame)
+                        if (!houseExists)
                         {
                             foreach (LocalNetworkGamer localGamer in Main.Live.NetworkSession.LocalGamers)
                             {
@@ -463,10 +462,10 @@ namespace myChristmas
 
             // Faces are re-rolled every 0.22 s rather than each frame, keeping mouth shapes
             // readable.
-            mouthRandom += (float)gameTime.ElapsedGameTime.TotalSeconds;
-            if (mouthRandom > 0.22f)
+            expressionTimer += (float)gameTime.ElapsedGameTime.TotalSeconds;
+            if (expressionTimer > 0.22f)
             {
-                mouthRandom = 0;
+                expressionTimer = 0;
                 for (int i = 0; i < avatars.Length; i++)
                 {
                     int chooseMouthExpression = GameHelper.Random.Next(8);
@@ -565,23 +564,23 @@ namespace myChristmas
 
             if (Main.isDoorOpen)
             {
-                doorOpenSpeed += (float)gameTime.ElapsedGameTime.TotalSeconds;
+                doorOpenProgress += (float)gameTime.ElapsedGameTime.TotalSeconds;
             }
             else
             {
-                doorOpenSpeed -= (float)gameTime.ElapsedGameTime.TotalSeconds;
+                doorOpenProgress -= (float)gameTime.ElapsedGameTime.TotalSeconds;
             }
 
             // The 0..2 range matches the divide by 2 at the draw call, giving SmoothStep an input
             // of 0..1.
-            if (doorOpenSpeed > 2)
+            if (doorOpenProgress > 2)
             {
-                doorOpenSpeed = 2;
+                doorOpenProgress = 2;
             }
 
-            if (doorOpenSpeed < 0)
+            if (doorOpenProgress < 0)
             {
-                doorOpenSpeed = 0;
+                doorOpenProgress = 0;
             }
 
             // Closing happens after the sound check, so the close sound plays on the next frame.
@@ -611,14 +610,14 @@ namespace myChristmas
 
 
             // Door swings up to 98 degrees with easing; at progress 1 s it is at 49 degrees.
-            DrawMesh(door, Main.Camera, MathHelper.ToRadians(MathHelper.SmoothStep(0f, 98f, doorOpenSpeed / 2f)));
+            DrawMesh(door, Main.Camera, MathHelper.ToRadians(MathHelper.SmoothStep(0f, 98f, doorOpenProgress / 2f)));
 
             //draw gamertags
             if (Main.ShowGamerTags)
             {
                 // Names are shown only once the door is more than three quarters open, when
                 // avatars are visible through it.
-                if (doorOpenSpeed > 1.5f)
+                if (doorOpenProgress > 1.5f)
                 {
                     int i = 0;
                     Vector2 pos=new Vector2();

@@ -32,7 +32,7 @@ namespace myChristmas {
         ThreadStart ThreadStarter;
 
         float pulseTime = 0f;
-        bool onceOnly = true;
+        bool canLoadSettings = true;
         bool pulseIn = true;
         #endregion
 
@@ -58,9 +58,9 @@ namespace myChristmas {
 
         void StorageDeviceManager_DeviceSelected(object sender, EventArgs e)
         {
-            // onceOnly is cleared while a load runs, so repeated device-selected events do not
-            // start overlapping loads.
-            if (!onceOnly)
+            // canLoadSettings is cleared while a load runs, so repeated device-selected events do
+            // not start overlapping loads.
+            if (!canLoadSettings)
                 return;
 
             new Thread(ThreadStarter) { Name = "Loading_Thread" }.Start();
@@ -70,7 +70,7 @@ namespace myChristmas {
         public void LoadSettings()
         {
             //Load in our external files
-            onceOnly = false;
+            canLoadSettings = false;
             System.Diagnostics.Trace.WriteLine("FIRED");
             StorageContainer data = null;
             string FilePath = null;
@@ -119,7 +119,7 @@ namespace myChristmas {
                         Main.sfxFireInstance.Volume = Settings.FireVolume;
                         Main.sfxFireInstance.Play();
                         Main.sfxTickingInstance.Play();
-                        onceOnly = true;
+                        canLoadSettings = true;
                         System.Diagnostics.Trace.WriteLine("Error loading file: " + FilePath + ". Error: " + e);
                     }
                 }
@@ -134,7 +134,7 @@ namespace myChristmas {
 
                 // The start menu is hidden after any load attempt, successful or not.
                 Main.isShowingStartMenu = false;
-                onceOnly = true;
+                canLoadSettings = true;
             }
             catch (Exception e)
             {
@@ -142,7 +142,7 @@ namespace myChristmas {
                 Main.sfxFireInstance.Play();
                 Main.sfxTickingInstance.Play();
                 Main.isShowingStartMenu = false;
-                onceOnly = true;
+                canLoadSettings = true;
                 System.Diagnostics.Trace.WriteLine("Error Loading GameSettings: " + e);
             }
             finally
@@ -203,8 +203,8 @@ namespace myChristmas {
                 pulseIn = true;
             }
 
-            // The prompt is hidden while settings load, because onceOnly is false then.
-            if (onceOnly && Main.isShowingStartMenu)
+            // The prompt is hidden while settings load, because canLoadSettings is false then.
+            if (canLoadSettings && Main.isShowingStartMenu)
             {
                 spriteBatch.Begin();
                 spriteBatch.Draw(pressStart,
