@@ -68,8 +68,6 @@ namespace myChristmas
                 new MoreStuffScreen(),
                 GameHelper.ControllingPlayer
             );
-            // The third argument is passed only here; the credits target uses the two-argument
-            // form.
             Main.Camera.SetTarget(
                 new Vector3(-0.845f, 2.243f, 1.801f), new Vector3(-0.923f, -0.320f, -0.211f), 1.3f);
         }

@@ -21,8 +21,6 @@ namespace myChristmas
         public ClockScreen()
             : base("Grandfather Clock")
         {
-            // Only this entry and Hide menu are locals, because the other three entries have their
-            // text rewritten later.
             MenuEntry menuSetSanta = new MenuEntry("Set Santa's arrival");
             MenuEntry menuHide = new MenuEntry("Hide menu");
 

@@ -19,9 +19,6 @@ namespace myChristmas
     {
         #region Fields
 
-        /// <summary>
-        /// A field rather than a local so UpdateText can rewrite its label when the setting flips.
-        /// </summary>
         MenuEntry menuDoNotDisturb = new MenuEntry("Do not disturb is off");
 
         #endregion

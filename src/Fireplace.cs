@@ -52,8 +52,8 @@ namespace myChristmas
             smoke.DrawOrder = 100;
             game.Components.Add(smoke);
 
-            // The second argument differs per emitter (3, 10 or 1); particleScale values set here
-            // are the base sizes that Draw multiplies by GlobalLight.
+            // The particleScale values set here are the base sizes that Draw multiplies by
+            // GlobalLight.
             fireBackLarge = new FireEmitterBase(game, 3, Color.White);
             fireBackLarge.particleScale = 0.35f;
             fireBackLarge.myPosition = new Vector3(-0.01f, 0.05f, -1.5f);
@@ -71,8 +71,6 @@ namespace myChristmas
             fireSmallFront = new FireEmitterBase(game, 3, Color.White);
             fireSmallFront.particleScale = 0.02f;
             fireSmallFront.myPosition = new Vector3(-0.01f, 0.02f, -1.4f);
-            // For these emitters the component is added before Initialize, unlike the first two;
-            // the settings are all assigned before Initialize either way.
             game.Components.Add(fireSmallFront);
             fireSmallFront.noiseFrequency = 0.25f;
             fireSmallFront.Initialize();

@@ -12,8 +12,7 @@ namespace myChristmas
 
         MenuEntry menuVolume = new MenuEntry("Fire sfx volume: 25%");
         /// <summary>
-        /// Steps are 5% and the range is 0..1; UpdateFireplaceText overwrites this from Settings at
-        /// construction.
+        /// Steps are 5% and the range is 0..1; the constructor sets it from Settings.
         /// </summary>
         float volume = 0.25f;
 
@@ -93,8 +92,8 @@ namespace myChristmas
         }
         void menuZoom_Selected(object sender, PlayerIndexEventArgs e)
         {
-            // Ignores presses until the screen is mostly faded in, so one button press does not
-            // both open this menu and zoom.
+            // Ignores presses until the screen is about a fifth faded in, so one button press does
+            // not both open this menu and zoom.
             if (TransitionAlpha > 50)
             {
                 Main.isMenuActive = true;

@@ -158,8 +158,8 @@ namespace myChristmas
                         try
                         {
                             Main.Live.DebugNetworkMessage = "Joining session - " + availableSession.HostGamertag;
-                            // Requires room for two more gamers: with MaxGamers 4, only sessions
-                            // holding 0 to 2 gamers are tried.
+                            // Requires room for two more gamers: with MaxGamers 6, only sessions
+                            // holding 0 to 4 gamers are tried.
                             if (availableSession.CurrentGamerCount < Main.Live.MaxGamers - 1)
                             {
                                 // Only the first session with room is joined; the loop stops after

@@ -9,9 +9,6 @@ namespace myChristmas
 	public class MenuDoorText : MenuText
 	{
 
-		/// <summary>
-		/// "Menu/Text/Door" is passed to the MenuText base together with the game.
-		/// </summary>
 		public MenuDoorText(Game game) : base(game, "Menu/Text/Door")
 		{
 

@@ -119,9 +119,6 @@ namespace myChristmas
 			}
         }
 
-        /// <summary>
-        /// ConfirmMarketplace1 is its own key, separate from ConfirmMarketplace.
-        /// </summary>
         internal static string ConfirmMarketplace1
         {
 			get

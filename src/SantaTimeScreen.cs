@@ -221,8 +221,6 @@ namespace myChristmas
 
                 //Send settings
                 System.Xml.Serialization.XmlSerializer xs = new System.Xml.Serialization.XmlSerializer(typeof(GameSettings));
-                // The stream and the container are closed on success, and by the catch below on
-                // an exception.
                 xs.Serialize(settings, populate);
 
                 //Save done, close stream

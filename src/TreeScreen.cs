@@ -30,10 +30,6 @@ namespace myChristmas
 
         #region Fields
 
-        /// <summary>
-        /// The initial texts here match the zero values; the constructor overwrites them through
-        /// UpdateText from the current settings anyway.
-        /// </summary>
         MenuEntry menuTopOfTree = new MenuEntry("Tree top: OFF");
         MenuEntry menuTinsel = new MenuEntry("Tinsel: OFF");
         MenuEntry menuRemoveAllDecorations = new MenuEntry("Clear tree");
@@ -43,10 +39,6 @@ namespace myChristmas
 
         #region Constructor
 
-        /// <summary>
-        /// Entry order in MenuEntries sets the on-screen order; handlers are attached separately,
-        /// so reordering the Add calls does not change which action each entry runs.
-        /// </summary>
         public TreeScreen()
             : base("Christmas Tree")
         {
@@ -317,8 +309,6 @@ namespace myChristmas
                 serializer.Serialize(stream, gameSettings);
                 stream.Close();
 
-                // The container is disposed here on success; the catch path closes the stream and
-                // the container.
                 container.Dispose();
 
                 MyGlobals.isSavingLoading = false;

@@ -5,9 +5,6 @@ namespace myChristmas
 	/// </summary>
 	public enum networkState
 	{
-		/// <summary>
-		/// None is listed first, so it is the default value of this enum.
-		/// </summary>
 		None,
 		AvatarDescription,
 		DoorOpen,

@@ -243,9 +243,8 @@ namespace myChristmas.Screens
             long delta = now - lastTime;
             lastTime = now;
 
-            // Converts Stopwatch ticks to TimeSpan ticks (10,000,000 per second). With a frequency
-            // of 3,000,000 and a delta of 100,000, 100,000 × 10,000,000 / 3,000,000 = 333,333
-            // ticks, about 33 ms. Multiplying first keeps precision for small deltas.
+            // Converts Stopwatch ticks to TimeSpan ticks (10,000,000 per second). Multiplying
+            // first keeps precision for small deltas.
             TimeSpan elapsed = TimeSpan.FromTicks(delta *
                                                   TimeSpan.TicksPerSecond /
                                                   Stopwatch.Frequency);

@@ -203,7 +203,7 @@ namespace myChristmas.Screens
 		}
 
 		/// <summary>
-		/// Event handler for the MenuSelect event.
+		/// Event handler for when the force-start message box is accepted.
 		/// </summary>
 		void ConfirmStartGameMessageBoxAccepted(object sender, PlayerIndexEventArgs e)
 		{
