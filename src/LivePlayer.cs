@@ -1,9 +1,3 @@
-#region Using Statements
-
-
-
-#endregion
-
 namespace myChristmas
 {
     /// <summary>
